@@ -1053,7 +1053,7 @@ namespace DecoderServiceLib
 		/// </summary>
 		public void Dispose()
 		{
-			this.Finalize();
+			this.Release();
 			GC.SuppressFinalize(this);
 		}
 	}

@@ -846,10 +846,8 @@ namespace Genius
         /// </summary>
         public void Dispose()
         {
-            // Dispose runs the finalizer logic directly and then suppresses the later finalizer
-            // call, so that teardown happens once, at the moment the owner chooses rather than
-            // when the garbage collector gets to it.
-            this.Finalize();
+            // The provider has no finalizer logic to run: nothing subscribes through it, so
+            // Dispose only suppresses the finalizer call.
             GC.SuppressFinalize(this);
         }
     }
