@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using CORESERVICELib; // object that does all the work
 
 namespace SELLANEX
 {
@@ -32,7 +31,7 @@ namespace SELLANEX
         private WaitForm m_WaitForm;
         private TCameraRestore m_CameraRestore;
 
-        public BackupStatus(TCameraRestore CameraRestore, CORESERVICELib.CoreService S, string[] DeviceName, string[] DeviceAddrArr, int[] DeviceSoketArr, bool[] isSelectedDeviceArr)
+        public BackupStatus(TCameraRestore CameraRestore, CoreService S, string[] DeviceName, string[] DeviceAddrArr, int[] DeviceSoketArr, bool[] isSelectedDeviceArr)
 		{
             m_CameraRestore = CameraRestore;
             this.SuspendLayout();
@@ -45,7 +44,7 @@ namespace SELLANEX
                 m_ActivityName[i] = string.Format("{0} backup", DeviceName[i]);
                 // Devices not selected are shown as "--" and left out by the backup thread.
                 m_ActivityStatus[i] = (isSelectedDeviceArr[i] ? 
-                    BackupThread.TActivityStatus.activityReady : BackupThread.TActivityStatus.activityNotRequested);
+                    BackupThread.TActivityStatus.READY_ACTSTS : BackupThread.TActivityStatus.UNSELECTED_ACTSTS);
             }
 
             // Status labels are built from m_ActivityStatus, so it must be filled before this

@@ -428,6 +428,93 @@ namespace SELLANEX
 			return true;
 		}
 
+		/// <summary>
+		/// Called once the console is built: each On... handler gets its delegate, and each Async_
+		/// method is subscribed to the matching event of the service.
+		/// </summary>
+		public void RegisterDelegates()
+		{
+			m_OnProgramExitDelegate				= new OnProgramExitDelegate(OnProgramExit);
+			m_OnEnginePackageInfoDelegate		= new OnEnginePackageInfoDelegate(OnEnginePackageInfo);
+			m_OnEngineCodeInfoDelegate			= new OnEngineCodeInfoDelegate(OnEngineCodeInfo);
+			m_OnPhPackageInfoDelegate			= new OnPhPackageInfoDelegate(OnPhPackageInfo);
+			m_OnPhCodeInfoDelegate				= new OnPhCodeInfoDelegate(OnPhCodeInfo);
+			m_OnConveyorImageAvailableDelegate	= new OnConveyorImageAvailableDelegate(OnConveyorImageAvailable);
+			m_OnSymbolImageAvailableDelegate	= new OnSymbolImageAvailableDelegate(OnSymbolImageAvailable);
+			m_OnStatusInformationDelegate		= new OnStatusInformationDelegate(OnStatusInformation);
+			m_OnImageBufferAcquiredDelegate		= new OnImageBufferAcquiredDelegate(OnImageBufferAcquired);
+			m_OnSpeedInformationDelegate		= new OnSpeedInformationDelegate(OnSpeedInformation);
+			m_OnStatisticsDataUpdateDelegate	= new OnStatisticsDataUpdateDelegate(OnStatisticsDataUpdate);
+			m_OnStatisticsStatusChangeDelegate	= new OnStatisticsStatusChangeDelegate(OnStatisticsStatusChange);
+			m_OnElapsedTimeInformationDelegate	= new OnElapsedTimeInformationDelegate(OnElapsedTimeInformation);
+			m_DoCameraRestoreDelegate			= new DoCameraRestoreDelegate(DoCameraRestore);
+
+			try
+			{
+				m_DecoderService.OnProgramExit				+= new DecoderServiceLib._IServiceObjectEvents_OnProgramExitEventHandler(Async_OnProgramExit);
+				m_DecoderService.OnEnginePackageInfo		+= new DecoderServiceLib._IServiceObjectEvents_OnEnginePackageInfoEventHandler(Async_OnEnginePackageInfo);
+				m_DecoderService.OnEngineCodeInfo			+= new DecoderServiceLib._IServiceObjectEvents_OnEngineCodeInfoEventHandler(Async_OnEngineCodeInfo);
+				m_DecoderService.OnPhPackageInfo			+= new DecoderServiceLib._IServiceObjectEvents_OnPhPackageInfoEventHandler(Async_OnPhPackageInfo);
+				m_DecoderService.OnPhCodeInfo				+= new DecoderServiceLib._IServiceObjectEvents_OnPhCodeInfoEventHandler(Async_OnPhCodeInfo);
+				m_DecoderService.OnConveyorImageAvailable	+= new DecoderServiceLib._IServiceObjectEvents_OnConveyorImageAvailableEventHandler(Async_OnConveyorImageAvailable);
+				m_DecoderService.OnSymbolImageAvailable		+= new DecoderServiceLib._IServiceObjectEvents_OnSymbolImageAvailableEventHandler(Async_OnSymbolImageAvailable);
+				m_DecoderService.OnStatusInformation		+= new DecoderServiceLib._IServiceObjectEvents_OnStatusInformationEventHandler(Async_OnStatusInformation);
+				m_DecoderService.OnImageBufferAcquired		+= new DecoderServiceLib._IServiceObjectEvents_OnImageBufferAcquiredEventHandler(Async_OnImageBufferAcquired);
+				m_DecoderService.OnSpeedInformation			+= new DecoderServiceLib._IServiceObjectEvents_OnSpeedInformationEventHandler(Async_OnSpeedInformation);
+				m_DecoderService.OnStatisticsDataUpdate		+= new DecoderServiceLib._IServiceObjectEvents_OnStatisticsDataUpdateEventHandler(Async_OnStatisticsDataUpdate);
+				m_DecoderService.OnStatisticsStatusChange	+= new DecoderServiceLib._IServiceObjectEvents_OnStatisticsStatusChangeEventHandler(Async_OnStatisticsStatusChange);
+				m_DecoderService.OnElapsedTimeInformation	+= new DecoderServiceLib._IServiceObjectEvents_OnElapsedTimeInformationEventHandler(Async_OnElapsedTimeInformation);
+				m_DecoderService.DoCameraRestore			+= new DecoderServiceLib._IServiceObjectEvents_DoCameraRestoreEventHandler(Async_DoCameraRestore);
+			}
+			catch(COMException ss)
+			{
+				string sMessage = ss.Message;
+				sMessage += "\n\rUnable to receive the decoder service events";
+				MessageBox.Show(sMessage);
+				Status = TServiceStatus.Disconnected;
+			}
+		}
+
+		/// <summary>
+		/// Called on closing: the mask pushed while disconnecting is 0, so the service stops every
+		/// event; then the handlers are removed and the service object is dropped.
+		/// </summary>
+		public void Disconnect()
+		{
+			m_bIsDisconnecting = true;
+			UpdateEventsMask();
+
+			try
+			{
+				m_DecoderService.OnProgramExit				-= new DecoderServiceLib._IServiceObjectEvents_OnProgramExitEventHandler(Async_OnProgramExit);
+				m_DecoderService.OnEnginePackageInfo		-= new DecoderServiceLib._IServiceObjectEvents_OnEnginePackageInfoEventHandler(Async_OnEnginePackageInfo);
+				m_DecoderService.OnEngineCodeInfo			-= new DecoderServiceLib._IServiceObjectEvents_OnEngineCodeInfoEventHandler(Async_OnEngineCodeInfo);
+				m_DecoderService.OnPhPackageInfo			-= new DecoderServiceLib._IServiceObjectEvents_OnPhPackageInfoEventHandler(Async_OnPhPackageInfo);
+				m_DecoderService.OnPhCodeInfo				-= new DecoderServiceLib._IServiceObjectEvents_OnPhCodeInfoEventHandler(Async_OnPhCodeInfo);
+				m_DecoderService.OnConveyorImageAvailable	-= new DecoderServiceLib._IServiceObjectEvents_OnConveyorImageAvailableEventHandler(Async_OnConveyorImageAvailable);
+				m_DecoderService.OnSymbolImageAvailable		-= new DecoderServiceLib._IServiceObjectEvents_OnSymbolImageAvailableEventHandler(Async_OnSymbolImageAvailable);
+				m_DecoderService.OnStatusInformation		-= new DecoderServiceLib._IServiceObjectEvents_OnStatusInformationEventHandler(Async_OnStatusInformation);
+				m_DecoderService.OnImageBufferAcquired		-= new DecoderServiceLib._IServiceObjectEvents_OnImageBufferAcquiredEventHandler(Async_OnImageBufferAcquired);
+				m_DecoderService.OnSpeedInformation			-= new DecoderServiceLib._IServiceObjectEvents_OnSpeedInformationEventHandler(Async_OnSpeedInformation);
+				m_DecoderService.OnStatisticsDataUpdate		-= new DecoderServiceLib._IServiceObjectEvents_OnStatisticsDataUpdateEventHandler(Async_OnStatisticsDataUpdate);
+				m_DecoderService.OnStatisticsStatusChange	-= new DecoderServiceLib._IServiceObjectEvents_OnStatisticsStatusChangeEventHandler(Async_OnStatisticsStatusChange);
+				m_DecoderService.OnElapsedTimeInformation	-= new DecoderServiceLib._IServiceObjectEvents_OnElapsedTimeInformationEventHandler(Async_OnElapsedTimeInformation);
+				m_DecoderService.DoCameraRestore			-= new DecoderServiceLib._IServiceObjectEvents_DoCameraRestoreEventHandler(Async_DoCameraRestore);
+			}
+			catch(COMException)
+			{}
+			catch(ArgumentException)
+			{
+				// The event provider releases its connection point with Marshal.ReleaseComObject
+				// when the last handler goes, after unadvising it. Where the service object is
+				// not a COM object (a managed stand-in) that release throws ArgumentException.
+			}
+
+			Status = TServiceStatus.Disconnected;
+			m_DecoderService = null;
+			IDecoderService = null;
+		}
+
 		public void Start(bool SingleFrame)
 		{
 			try

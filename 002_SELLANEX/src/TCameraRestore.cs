@@ -280,7 +280,7 @@ namespace SELLANEX
 						}
 					}
 					#endregion
-					m_GeniusScriptObj.TransportType = DLPROTLib.__MIDL___MIDL_itf_DLProt_0000_0001.DLP_TCP;
+					m_GeniusScriptObj.TransportType = DLPROTLib.__MIDL___MIDL_itf_DLProt_0000_0001.DLPROT_TCP_TRANSPORT_TYPE_CLIENT;
 					// Read backup path
 					if(!m_svc.GetBackupPath(out m_BackupPath))
 					{

@@ -135,9 +135,7 @@ namespace SELLANEX
 			}
 			catch(ArgumentOutOfRangeException)
 			{
-				// Here the fallback key has an extra "i", so it is not the key that LoadConfig
-				// reads.
-				s.Add(m_InstName+".iYScrollPos",Math.Abs(m_iYScrollPos));
+				s.Add(m_InstName+".YScrollPos",Math.Abs(m_iYScrollPos));
 				bReturn=false;
 			}
 			//XSCROLLPOS
@@ -147,7 +145,7 @@ namespace SELLANEX
 			}
 			catch(ArgumentOutOfRangeException)
 			{
-				s.Add(m_InstName+".iXScrollPos",Math.Abs(m_iXScrollPos));
+				s.Add(m_InstName+".XScrollPos",Math.Abs(m_iXScrollPos));
 				bReturn=false;
 			}
 			bReturn=base.StoreConfig(s);

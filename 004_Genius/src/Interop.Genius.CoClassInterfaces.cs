@@ -50,7 +50,7 @@ namespace Genius
     }
 
     [ComImport, Guid("A13BEED7-9913-4DED-B75D-B3EBBD3DD40C"), CoClass(typeof(ScriptObjectClass))]
-    public interface ScriptObject : _ScriptObject, ScriptObject___v1
+    public interface ScriptObject : ScriptObject___v1
     {
     }
 }
