@@ -503,12 +503,6 @@ namespace SELLANEX
 			}
 			catch(COMException)
 			{}
-			catch(ArgumentException)
-			{
-				// The event provider releases its connection point with Marshal.ReleaseComObject
-				// when the last handler goes, after unadvising it. Where the service object is
-				// not a COM object (a managed stand-in) that release throws ArgumentException.
-			}
 
 			Status = TServiceStatus.Disconnected;
 			m_DecoderService = null;

@@ -1034,8 +1034,8 @@ namespace SELLANEX
 			if(svc.Status == CoreService.TServiceStatus.Disconnected)
 			{
 				bool createdNew ;
-				// Taking the named mutex only probes whether another process already holds it. The
-				// handle is closed at once, so this process never keeps ownership. If createdNew
+				// Taking the named mutex only probes whether another process already holds it. It is
+				// released and closed at once, so this process never keeps ownership. If createdNew
 				// comes back false, some other process owns the mutex, and the GUI relaunches
 				// itself and exits.
 				System.Threading.Mutex myMutex = new System.Threading.Mutex( true, "DecoderReadyMutex", out createdNew);
@@ -1043,6 +1043,7 @@ namespace SELLANEX
 
 				if(myMutex != null)
 				{
+					if(createdNew) myMutex.ReleaseMutex();
 					myMutex.Close();
 				}
 
