@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Starts the operator console (SELLANEX.exe) under Mono against the stand-ins: the decoding
 # service (stubs/DecoderService, playing a scenario), its watchdog (stubs/DecoderWd), the Win32
-# functions (stubs/Win32) and the Genius script object (stubs/GeniusScript).
+# functions (stubs/Win32), the Genius script object (stubs/GeniusScript) and Genius (stubs/Genius).
 # Usage: stubs/run-console.sh [SCENARIO [CONFIG]]
 #   SCENARIO  the decoding service's scenario (default stubs/DecoderService/example-scenario.txt)
 #   CONFIG    the console's configuration file (default DecoderGUIConfig.xml in the run folder)
@@ -20,7 +20,8 @@ config=""
 
 if [ -z "${NO_BUILD:-}" ]; then
   for p in 002_SELLANEX/SELLANEX.csproj stubs/DecoderService/DecoderService.csproj \
-           stubs/DecoderWd/DecoderWd.csproj stubs/GeniusScript/GeniusScript.csproj; do
+           stubs/DecoderWd/DecoderWd.csproj stubs/GeniusScript/GeniusScript.csproj \
+           stubs/Genius/GeniusHost.csproj; do
     [ -f "$root/$p" ] || continue
     dotnet build "$root/$p" -nologo -v q >/tmp/run-console-build.log 2>&1 \
       || { cat /tmp/run-console-build.log; echo "build of $p failed"; exit 1; }
@@ -34,6 +35,20 @@ cp -f "$(out stubs/DecoderService)"/Interop.DecoderServiceLib.dll "$run/" || exi
 [ -f "$(out stubs/GeniusScript)/Interop.Genius.dll" ] && cp -f "$(out stubs/GeniusScript)/Interop.Genius.dll" "$run/"
 cp -f "$(out stubs/DecoderWd)"/DecoderWd.exe "$(out stubs/DecoderWd)"/DecoderWd.exe.config \
       "$(out stubs/DecoderWd)"/libwin32stub.so "$run/" || exit 1
+# Genius (stubs/Genius) is registered where the console looks for it, in its build folder (its
+# add-on folders are relative to it). The folder "C:" stands for drive C, which holds the
+# remembered Genius key C:\ayfthgt.txt: Mono opens that path as C:/ayfthgt.txt (MONO_IOMAP) but
+# deletes it as the file "C:\ayfthgt.txt", so the first is a link to the second. The Genius
+# script object's devices (GENIUS_DEVICES): a configuration file for each slave camera (port
+# 51237) and the controller (51235) of the scenario and for the decoding system (LocalHost
+# 51235), made when missing.
+mono "$(out stubs/Genius)/Genius.exe" /install >/dev/null || exit 1
+export GENIUS_DEVICES="$run/devices"
+mkdir -p "$run/C:" "$GENIUS_DEVICES"
+ln -sfn '../C:\ayfthgt.txt' "$run/C:/ayfthgt.txt"
+for d in $(awk '$1=="slave"{print $3"_51237"} $1=="controller"{print $3"_51235"}' "$scenario") LocalHost_51235; do
+  [ -f "$GENIUS_DEVICES/$d.cfg" ] || echo "configuration of device ${d/_/:}" >"$GENIUS_DEVICES/$d.cfg"
+done
 
 # A watchdog semaphore whose watchdog was killed outright stays behind: remove it.
 watchdogs() { for p in $(pgrep -f "mono[-a-z]* .*DecoderWd\.exe"); do echo "$p"; done; }

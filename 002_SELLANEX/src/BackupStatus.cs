@@ -28,6 +28,7 @@ namespace SELLANEX
         private System.Windows.Forms.Button OkBtn;
         private BackupThread.TActivityStatus[] m_ActivityStatus;
         private BackupThread m_BackupThread;
+        private Action m_StartBackup;
         private WaitForm m_WaitForm;
         private TCameraRestore m_CameraRestore;
 
@@ -55,8 +56,9 @@ namespace SELLANEX
             this.ResumeLayout();
 
             // The same status array is shared with the thread; the timer reads the values the
-            // thread writes.
-            m_BackupThread = new BackupThread(S, m_ActivityName, DeviceAddrArr, DeviceSoketArr, m_ActivityStatus, m_CameraRestore);
+            // thread writes. The thread starts at the first tick, inside this dialog's modal loop:
+            // under Mono a modal loop started later disables a message box the thread shows.
+            m_StartBackup = () => m_BackupThread = new BackupThread(S, m_ActivityName, DeviceAddrArr, DeviceSoketArr, m_ActivityStatus, m_CameraRestore);
         }
 
         private void GetActivityStatusLabel(int DeviceNum, out string Text, out Color BkColor)
@@ -192,6 +194,7 @@ namespace SELLANEX
 
 		private void BackupStatusTimer_Tick(object sender, System.EventArgs e)
 		{
+            if (m_BackupThread == null) m_StartBackup();
             // Once the thread ends, polling stops and Ok is enabled; the labels still get one last
             // refresh below.
             if (m_BackupThread.IsAlive == false)

@@ -108,6 +108,11 @@ namespace SELLANEX
 		/// drops the toolbar, status bar and horizontal scrollbar.
 		/// </summary>
 		public Size DstArea { get { return new Size(Width - (Width - ClientRectangle.Width) - ScrollVertical.Width, Height - (Height - ClientRectangle.Height + m_toolbar.Height + m_statusBar.Height + ScrollHorizontal.Height)); } }
+		/// <summary>
+		/// Left margin of the image, which the Paint handler centres horizontally in the panel:
+		/// panel points are moved by it before they are taken as image points.
+		/// </summary>
+		private int ImgLeft { get { return Math.Max(0, (DstArea.Width - m_Bmp.Width) / 2); } }
 
 		/// <summary>
 		/// Scrollbars work in source-buffer pixels. Each bar is enabled only when the visible
@@ -786,8 +791,8 @@ namespace SELLANEX
 			if (bIsOutlining)
 			{
 				int iX1 = Math.Max(ptBeginDrag.X, e.X); 
-				if (iX1 > m_Bmp.Width)
-					iX1 = m_Bmp.Width - 1;
+				if (iX1 > ImgLeft + m_Bmp.Width)
+					iX1 = ImgLeft + m_Bmp.Width - 1;
 				int iX0 = Math.Min(ptBeginDrag.X, e.X);
 				int iY1 = Math.Max(ptBeginDrag.Y, e.Y); 
 				if (iY1 > m_Bmp.Height)
@@ -1107,10 +1112,10 @@ namespace SELLANEX
 			else if (e.Button == toolBarButtonSaveImage)
 				SaveImage();
 			else if (e.Button == toolBarButtonSavePartialImage)
-				SaveImage(ptBeginDrag, ptEndDrag);
+				SaveImage(ptBeginDrag - new Size(ImgLeft, 0), ptEndDrag - new Size(ImgLeft, 0));
 			else if (e.Button == toolBarButtonComputeHistograms)
 			{
-				Point ptUpLeft = PtDstToPtSrc(new Point(System.Math.Min(ptBeginDrag.X, ptEndDrag.X), System.Math.Min(ptBeginDrag.Y, ptEndDrag.Y)));
+				Point ptUpLeft = PtDstToPtSrc(new Point(System.Math.Min(ptBeginDrag.X, ptEndDrag.X) - ImgLeft, System.Math.Min(ptBeginDrag.Y, ptEndDrag.Y)));
 				Array ArrayOfLevels;
 				// +1 makes the screen span inclusive of both drag corners before it is converted
 				// to a source size.

@@ -986,11 +986,13 @@ namespace SELLANEX
 		{
 			Process ps = Process.GetCurrentProcess();
 			// The current process is raised to high priority before the new instance is spawned.
-			// Both exit paths below then call Application.Exit, so this process ends whether or
-			// not the spawn succeeds.
+			// Its windows are closed first, so the new instance's single-instance check does not
+			// find this one; Application.Exit is called on both paths below too, so this process
+			// ends whether or not the spawn succeeds.
 			ps.PriorityClass = ProcessPriorityClass.High;
 			try
 			{
+				Application.Exit();
 				System.Diagnostics.Process.Start(Application.ExecutablePath); 
 			}
 			catch(Win32Exception e1)
@@ -1877,6 +1879,7 @@ namespace SELLANEX
 				key.SetValue("IPAddress", HostName);
 				key.SetValue("IPPort", HostPort);
 				key.SetValue("TransportType", "1");
+				key.Close();
 			}
 			catch (Exception)
 			{

@@ -190,7 +190,8 @@ namespace SELLANEX
 		private void Terminal_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			SELLANEXMain m_parent = (SELLANEXMain)MdiParent;
-			m_parent.menuWindowsDecodeResult.Checked = m_parent.btnDecodeResults.Pushed = false;
+			if (this == m_parent.m_ChildPkgResults)
+				m_parent.menuWindowsDecodeResult.Checked = m_parent.btnDecodeResults.Pushed = false;
 			// Closing is cancelled so the window stays alive to be shown again, and only its menu
 			// item and button are unchecked.
 			e.Cancel = true;

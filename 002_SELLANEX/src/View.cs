@@ -331,7 +331,7 @@ namespace SELLANEX
 		private void View_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			SELLANEXMain m_parent = (SELLANEXMain)MdiParent;
-			if(m_ConvPositions==null)
+			if(this == m_parent.m_SlSymbolView)
 			{
 				m_parent.menuWindowsSlSymbolView.Checked = m_parent.btnSlaveSymbol.Pushed = false;
 			}
@@ -339,8 +339,7 @@ namespace SELLANEX
 			{
 				m_parent.menuWindowsSlConveyorView.Checked = m_parent.btnSlaveConveyor.Pushed = false;
 			}
-			// Closing is cancelled so the window stays alive to be hidden. A window with no
-			// conveyor positions counts as the symbol view.
+			// Closing is cancelled so the window stays alive to be hidden.
 			e.Cancel = true;
 		}
 

@@ -154,8 +154,8 @@ namespace DecoderServiceLib
 
 		/// <summary>
 		/// Reads one line. At load time every kind of line is taken; later (from an "at" line)
-		/// only status, message, speed and replace-camera, whose effect is returned for the
-		/// service to act on: the slave whose camera was replaced, else -1.
+		/// only status, message, speed, replace-camera and restart, whose effect is returned for
+		/// the service to act on: the slave whose camera was replaced, -2 for a restart, else -1.
 		/// </summary>
 		public int Apply(string line, int lineNo, bool later)
 		{
@@ -168,7 +168,7 @@ namespace DecoderServiceLib
 			try
 			{
 				string key = w[0].ToLowerInvariant();
-				if (later && key != "status" && key != "message" && key != "speed" && key != "replace-camera")
+				if (later && key != "status" && key != "message" && key != "speed" && key != "replace-camera" && key != "restart")
 					throw new FormatException("\"" + key + "\" can't follow \"at\"");
 				switch (key)
 				{
@@ -263,6 +263,10 @@ namespace DecoderServiceLib
 							throw new FormatException("replace-camera is only for \"at\" lines");
 						SlaveAt(w, 1).Serial = w[2];
 						return Int(w, 1);
+					case "restart":
+						if (!later)
+							throw new FormatException("restart is only for \"at\" lines");
+						return -2;
 					default: throw new FormatException("unknown line \"" + w[0] + "\"");
 				}
 			}

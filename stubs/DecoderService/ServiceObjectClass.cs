@@ -54,10 +54,11 @@
 //   config-file <file>             what BackupConfigurationFileToKey copies to the key
 //   backup-error <device> <code>   BackupToKey of that device fails with that error code
 //   unconfirmed-replacement 0|1    GetCameraUnconfirmedReplacement
-//   at <seconds> <line>            a status, message or speed line, or "replace-camera <slave>
+//   at <seconds> <line>            a status, message or speed line, "replace-camera <slave>
 //                                  <serial>" (the camera's serial number changes and
-//                                  DoCameraRestore(slave) is raised), that many seconds after
-//                                  the service object was created
+//                                  DoCameraRestore(slave) is raised) or "restart" (the service
+//                                  restarts, as on ProgramReset), that many seconds after the
+//                                  service object was created
 //
 // Behaviour. GetDecoderDLLStatus: 0 disconnected, 1 processing, 2 idle, 3 starting,
 // 4 stopping. SetProcessingMode 1 goes Starting -> Processing, 0 goes Stopping -> Idle, 2
@@ -567,6 +568,8 @@ namespace DecoderServiceLib
 						long slave = replaced;
 						Raise(e => e.DoCameraRestore(slave));
 					}
+					else if (replaced == -2)
+						Restart("Decoding service restarted");
 				}
 				catch (FormatException e)
 				{

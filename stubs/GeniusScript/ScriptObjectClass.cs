@@ -51,7 +51,7 @@ namespace Genius
             string device = DeviceFile;
             if (!File.Exists(device))
             {
-                return Fail(1, $"Device {HostAddress}:{IPPort} does not answer.");
+                return Fail(1, $"Device {HostAddress}:{IPPort} does not answer");
             }
             try
             {
@@ -75,7 +75,7 @@ namespace Genius
             string device = DeviceFile;
             if (!File.Exists(device))
             {
-                return Fail(1, $"Device {HostAddress}:{IPPort} does not answer.");
+                return Fail(1, $"Device {HostAddress}:{IPPort} does not answer");
             }
             try
             {
@@ -84,7 +84,7 @@ namespace Genius
                     ZipArchiveEntry entry = zip.GetEntry(ArchiveEntry);
                     if (entry == null)
                     {
-                        return Fail(3, $"The archive {TargetFile} holds no configuration.");
+                        return Fail(3, $"The archive {TargetFile} holds no configuration");
                     }
                     entry.ExtractToFile(device, true);
                 }
@@ -100,7 +100,7 @@ namespace Genius
 
         private bool NotAvailable()
         {
-            return Fail(4, "Not available in this stand-in.");
+            return Fail(4, "Not available in this stand-in");
         }
 
         public virtual bool SetDefaults(short DeviceAddress = 0) { return NotAvailable(); }

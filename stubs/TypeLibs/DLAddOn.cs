@@ -5,7 +5,36 @@ namespace DLAddOn
     using System.Runtime.InteropServices;
 
     /// <summary>The add-on object handed back by an add-on creation request.</summary>
-    public interface AddOn
+    public interface AddOn : IAddOn
+    {
+    }
+
+    /// <summary>What the host calls on every add-on it creates by ProgId.</summary>
+    public interface IAddOn
+    {
+        string Argument { get; set; }
+        short CurrentClusterIndex { get; set; }
+        short CurrentDeviceIndex { get; set; }
+        void Register(AddOnMonitor cb);
+        void Unregister();
+    }
+
+    /// <summary>What the host calls on an add-on that shows itself in the host's window.</summary>
+    public interface IAddOnGUI
+    {
+        bool Modal { get; set; }
+        void Activate();
+        void GetMinSize(ref float MinWidth, ref float MinHeight);
+        bool RequestUnload();
+    }
+
+    /// <summary>The protocol object an add-on may be handed by its host.</summary>
+    public interface IDLProtocol
+    {
+    }
+
+    /// <summary>The host's monitor object handed to Register.</summary>
+    public interface AddOnMonitor : IAddOnMonitor
     {
     }
 

@@ -108,6 +108,7 @@ namespace AutoPacktrackCalibration
             this.m_panelScrollbars.Name = "m_panelScrollbars";
             this.m_panelScrollbars.Size = new System.Drawing.Size(992, 181);
             this.m_panelScrollbars.TabIndex = 0;
+            this.m_panelScrollbars.Paint += new System.Windows.Forms.PaintEventHandler(this.m_panelScrollbars_Paint);
             // 
             // m_scanner_groupBox
             // 

@@ -75,6 +75,23 @@ namespace AutoPacktrackCalibration
             PanelMode = FxPanelMode.MaxiText;
             sMaxiBig = s1;
             sMaxiSmall = s2;
+            m_panelScrollbars.Invalidate();
+        }
+
+        /// <summary>
+        /// In MaxiText mode the big text, and the small one after it, fill the band between the
+        /// scanners box and the progress bar.
+        /// </summary>
+        private void m_panelScrollbars_Paint(object sender, PaintEventArgs e)
+        {
+            if (PanelMode != FxPanelMode.MaxiText)
+                return;
+            using (Font big = new Font(Font.FontFamily, 16F, FontStyle.Bold), small = new Font(Font.FontFamily, 10F))
+            {
+                float x = StepProgressBar.Left + e.Graphics.MeasureString(sMaxiBig, big).Width;
+                e.Graphics.DrawString(sMaxiBig, big, SystemBrushes.WindowText, StepProgressBar.Left, m_scanner_groupBox.Bottom + 4);
+                e.Graphics.DrawString(sMaxiSmall, small, SystemBrushes.WindowText, x, m_scanner_groupBox.Bottom + 11);
+            }
         }
 
         #endregion

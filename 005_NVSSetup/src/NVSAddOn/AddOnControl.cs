@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Globalization;
 using System.Threading;
+using NVSSetup;
 
 namespace NVSAddOn
 {
@@ -317,6 +318,8 @@ namespace NVSAddOn
             //
             InitializeComponent();
             timerProtocolAlive.Interval = PROTOCOLTIMER_INTERVAL_MSECS;
+            timerHeartBeat.Interval = HEARTBEATTIMER_INTERVAL_MSECS;
+            timerHeartBeat.Tick += new EventHandler(this.timerHeartBeatTick);
             appForms[0] = this;
             // Setup button functionalities
             Button1.Functionality = NVSSetup.LabelledButton.BtnFunctionality.Back;
@@ -633,6 +636,7 @@ namespace NVSAddOn
         {
             try
             {
+                DisableHeartBeatTimer();
                 if (m_bConnected)
                     m_CfgSrv.DLProtocol.Close(m_hConnection);
                 m_bConnected = false;
@@ -654,6 +658,7 @@ namespace NVSAddOn
                 Thread.Sleep(100);
             m_ProcedureComboBox.Enabled = true;
             this.Cursor = Cursors.Default;
+            EnableHeartBeatTimer();
         }
         private void OnProtocolError(DLAddOn.TransportErrorEnum TransportError)
         {
@@ -691,6 +696,7 @@ namespace NVSAddOn
             m_ProcedureComboBox.Enabled = true;
             Button4.Enabled = m_ProcedureComboBox.Enabled;
             this.Cursor = Cursors.Default;
+            EnableHeartBeatTimer();
         }
         private void Connect()
         {
@@ -1540,7 +1546,7 @@ namespace NVSAddOn
             // cleans up and unloads rather than calling Connect again.
             if (!m_bConnected)
                 m_bConnected = true;
-            this.Invoke(m_OnError, new object[] { TransportError });
+            this.Invoke(m_OnError, new object[] { (DLAddOn.TransportErrorEnum)TransportError });
         }
         #endregion
 

@@ -274,10 +274,10 @@ namespace NVSSetup
                if( (matchprevparen>0) && (matchprevparen < sIn.Length))
                   stringCode = int.Parse(sIn.Substring(1,matchprevparen-1)); 
 
-               // matchendparen is reused to hold the first quote; the text runs from after it to
-               // one character short of the end, dropping the closing quote.
-               matchendparen	= sIn.IndexOf('"');
-               sJustText = sIn.Substring(matchendparen+1,sIn.Length-(matchendparen+1)-1);
+               // The text runs from after the first quote to one character short of the end,
+               // dropping the closing quote; matchendparen keeps the first ')' for the settings.
+               int matchquote	= sIn.IndexOf('"');
+               sJustText = sIn.Substring(matchquote+1,sIn.Length-(matchquote+1)-1);
                sJustText = toLocale(stringCode,sJustText);
                break;
             default:

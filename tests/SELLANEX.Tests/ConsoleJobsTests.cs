@@ -1,0 +1,651 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using ListViewEmbeddedControls;
+using UserControls;
+using Xunit;
+
+namespace SELLANEX.Tests
+{
+    /// <summary>
+    /// The console as the program runs it: SELLANEXMain on its own UI thread in Application.Run,
+    /// connected to the decoding-service stand-in playing the example scenario at a quicker pace.
+    /// </summary>
+    sealed class ConsoleRun : IDisposable
+    {
+        public static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
+        public static readonly string Dir = Path.Combine(Bin, "console-tests");
+        public static readonly string Log = Path.Combine(Dir, "DecoderService.log");
+        public static readonly string Key = Path.Combine(Bin, "C:\\ayfthgt.txt");   // the Genius key as Mono names it
+        static readonly int[] s_Watchdogs;
+        static ConsoleRun s_Current;
+        static int s_Files;
+
+        public readonly string Config;
+        public readonly Thread Ui;
+        public readonly List<Exception> Errors = new List<Exception>();
+        public SELLANEXMain Main { get; private set; }
+        public CoreService Svc { get { return Get<CoreService>(Main, "svc"); } }
+
+        static ConsoleRun()
+        {
+            Directory.CreateDirectory(Dir);
+            s_Watchdogs = Processes("DecoderWd.exe");
+            Application.ThreadException += (s, e) => { if (s_Current != null) s_Current.Errors.Add(e.Exception); };
+        }
+
+        /// <summary>Starts the console on config (made empty when null) and the scenario file.</summary>
+        public ConsoleRun(string config = null, string scenario = null)
+        {
+            Reset();
+            Config = config ?? NewConfig();
+            Environment.SetEnvironmentVariable("DECODER_SCENARIO", scenario ?? Scenario());
+            Directory.SetCurrentDirectory(Bin);
+            s_Current = this;
+            ManualResetEventSlim loaded = new ManualResetEventSlim();
+            Ui = new Thread(() =>
+            {
+                try
+                {
+                    Main = new SELLANEXMain(Config, false);
+                    Main.Load += delegate { loaded.Set(); };
+                    Application.Run(Main);
+                }
+                catch (Exception e) { Errors.Add(e); }
+                finally { loaded.Set(); }
+            });
+            Ui.SetApartmentState(ApartmentState.STA);
+            Ui.IsBackground = true;
+            Ui.Start();
+            Assert.True(loaded.Wait(60000), "the console did not start");
+        }
+
+        /// <summary>A configuration file holding no setting yet.</summary>
+        public static string NewConfig()
+        {
+            string f = Path.Combine(Dir, "config" + (++s_Files) + ".xml");
+            File.WriteAllText(f, "<?xml version='1.0' encoding='utf-8'?><configuration><sellanex></sellanex></configuration>");
+            return f;
+        }
+
+        /// <summary>The example scenario without its timed lines, quicker, with its files in Dir, and the given lines last.</summary>
+        public static string Scenario(params string[] lines)
+        {
+            string f = Path.Combine(Bin, "console-tests-" + (++s_Files) + ".txt");
+            IEnumerable<string> example = File.ReadAllLines(Path.Combine(Bin, "example-scenario.txt")).Where(l => !l.StartsWith("at "));
+            File.WriteAllLines(f, example.Concat(new[] {
+                "timing 0.3 start 0.2 stop 0.2 acquire 0.5 restart 600", "statistics Enabled short 1 long 5",
+                "log " + Log, "statistics-log " + Path.Combine(Dir, "statistics.log"),
+                "backup-path " + Path.Combine(Dir, "Backup"), "key-folder " + Path.Combine(Dir, "key") }).Concat(lines));
+            return f;
+        }
+
+        static void Reset()
+        {
+            const BindingFlags bf = BindingFlags.Static | BindingFlags.NonPublic;
+            typeof(CoreService).GetField("inst", bf).SetValue(null, null);
+            typeof(CoreService).GetField("sts", bf).SetValue(null, CoreService.TServiceStatus.Disconnected);
+            typeof(Settings).GetField("instance", bf).SetValue(null, null);
+        }
+
+        public void Do(Action a) { Main.Invoke(a); }
+        public T Do<T>(Func<T> f) { return (T)Main.Invoke(f); }
+        public void Click(MenuItem m) { Do(() => m.PerformClick()); }
+        public void ClickLater(MenuItem m) { Main.BeginInvoke((Action)(() => m.PerformClick())); }
+        public void Click(ToolBarButton b) { Do(() => ToolbarClick(b)); }
+        public void ClickLater(ToolBarButton b) { Main.BeginInvoke((Action)(() => ToolbarClick(b))); }
+
+        /// <summary>What a click on a toolbar button does: a toggle button changes state, then the toolbar tells.</summary>
+        static void ToolbarClick(ToolBarButton b)
+        {
+            if (b.Style == ToolBarButtonStyle.ToggleButton)
+                b.Pushed = !b.Pushed;
+            typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(b.Parent, new object[] { new ToolBarButtonClickEventArgs(b) });
+        }
+
+        public bool WaitStatus(string text) { return WaitFor(() => Do(() => Main.StatusMessage) == text); }
+
+        public string Text(Control c) { return Do(() => Get<RichTextBox>(c, "m_richTextBox").Text); }
+
+        public void Dispose()
+        {
+            if (Ui.IsAlive)
+            {
+                try { Main.BeginInvoke((Action)Main.Close); } catch (InvalidOperationException) { }
+                Ui.Join(30000);
+            }
+            Reset();
+            s_Current = null;
+            Environment.SetEnvironmentVariable("DECODER_SCENARIO", null);
+        }
+
+        public static T Get<T>(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (f != null)
+                    return (T)f.GetValue(o);
+                PropertyInfo p = t.GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (p != null)
+                    return (T)p.GetValue(o);
+            }
+            throw new MissingMemberException(o.GetType().Name, name);
+        }
+
+        public static object Call(object o, string name, params object[] args)
+        {
+            return o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args);
+        }
+
+        public static bool WaitFor(Func<bool> done, int ms = 20000)
+        {
+            Stopwatch w = Stopwatch.StartNew();
+            while (!done())
+            {
+                if (w.ElapsedMilliseconds > ms)
+                    return false;
+                Thread.Sleep(50);
+            }
+            return true;
+        }
+
+        /// <summary>A shown form of this process that matches.</summary>
+        public static Form FindForm(Func<Form, bool> match, int ms = 20000)
+        {
+            Form found = null;
+            WaitFor(() =>
+            {
+                try { found = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !f.IsDisposed && f.IsHandleCreated && f.Visible && match(f)); }
+                catch (InvalidOperationException) { }
+                return found != null;
+            }, ms);
+            return found;
+        }
+
+        /// <summary>Answers the next message box with this caption with that button, then waits for it to close.</summary>
+        public static Task Press(string caption, string button)
+        {
+            return Task.Run(() =>
+            {
+                Form box = FindForm(f => f.Text == caption && f.GetType().Name == "MessageBoxForm", 30000);
+                Assert.NotNull(box);
+                box.BeginInvoke((Action)(() => box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick()));
+                Assert.True(WaitFor(() => box.IsDisposed || !box.Visible));
+            });
+        }
+
+        /// <summary>Ids of the running mono processes whose command line holds name.</summary>
+        public static int[] Processes(string name)
+        {
+            List<int> ids = new List<int>();
+            foreach (string d in Directory.GetDirectories("/proc"))
+            {
+                int id;
+                if (!int.TryParse(Path.GetFileName(d), out id))
+                    continue;
+                try { if (File.ReadAllText(Path.Combine(d, "cmdline")).Replace('\0', ' ').Contains(name)) ids.Add(id); }
+                catch (IOException) { }
+                catch (UnauthorizedAccessException) { }
+            }
+            return ids.ToArray();
+        }
+
+        [DllImport("libc")]
+        static extern int readlink(string path, byte[] buf, int size);
+        [DllImport("libc")]
+        static extern int kill(int pid, int sig);
+
+        /// <summary>Ends (SIGTERM, so it drops its semaphore) the watchdogs the console launched here during the tests.</summary>
+        public static void EndWatchdogs()
+        {
+            byte[] buf = new byte[4096];
+            foreach (int id in Processes("DecoderWd.exe").Except(s_Watchdogs))
+            {
+                int n = readlink("/proc/" + id + "/cwd", buf, buf.Length);
+                if (n > 0 && Encoding.UTF8.GetString(buf, 0, n).TrimEnd('/') == Bin.TrimEnd('/'))
+                    kill(id, 15);
+            }
+        }
+
+        public static void End(IEnumerable<int> ids)
+        {
+            foreach (int id in ids)
+                kill(id, 9);
+        }
+
+        public static bool WatchdogUp()
+        {
+            IntPtr h = CoreService.OpenSemaphore(2, false, "DecoderWd.exe");
+            CoreService.CloseHandle(ref h);
+            return h != IntPtr.Zero || Processes("DecoderWd.exe").Length > 0;
+        }
+    }
+
+    public sealed class SharedConsole : IDisposable
+    {
+        internal readonly ConsoleRun Run = new ConsoleRun();
+        public void Dispose() { Run.Dispose(); ConsoleRun.EndWatchdogs(); }
+    }
+
+    [CollectionDefinition("Console")]
+    public class ConsoleCollection : ICollectionFixture<SharedConsole> { }
+
+    /// <summary>The console's jobs on one running console.</summary>
+    [Collection("Console")]
+    public class ConsoleJobsTests
+    {
+        readonly ConsoleRun c;
+        public ConsoleJobsTests(SharedConsole s) { c = s.Run; }
+
+        [Fact]
+        public void S2_StartAndStopFromTheMenuAndTheToolbar()
+        {
+            SELLANEXMain m = c.Main;
+            c.Click(m.menuStartProcessing);
+            Assert.True(c.WaitStatus("Processing"));
+            c.Do(() => Assert.Equal("TTTFFFTF", Flags(m.btnStart.Enabled, m.btnStop.Enabled, m.btnStart.Pushed, m.btnStop.Pushed,
+                m.menuStartProcessing.Enabled, m.menuAcquireFrame.Enabled, m.menuStopProcessing.Enabled, m.btnSettings.Enabled)));
+            StatusBarPanel time = ConsoleRun.Get<StatusBarPanel>(m, "PanelTime");
+            Assert.True(ConsoleRun.WaitFor(() => c.Do(() => time.Text).StartsWith("Elapsed Time: 00:00:0") && !c.Do(() => time.Text).EndsWith("00")));
+            c.Click(m.btnStop);
+            Assert.True(c.WaitStatus("Stopped"));
+            c.Do(() => Assert.Equal("TTFTTTFT", Flags(m.btnStart.Enabled, m.btnStop.Enabled, m.btnStart.Pushed, m.btnStop.Pushed,
+                m.menuStartProcessing.Enabled, m.menuAcquireFrame.Enabled, m.menuStopProcessing.Enabled, m.btnSettings.Enabled)));
+            c.Click(m.btnStart);
+            Assert.True(c.WaitStatus("Processing"));
+            c.Click(m.menuStopProcessing);
+            Assert.True(c.WaitStatus("Stopped"));
+            // hours are not wrapped
+            c.Do(() => { m.iSecondsSinceProcessStart = 90125; ConsoleRun.Call(m, "timerElapsed_Tick", m, EventArgs.Empty); });
+            Assert.Equal("Elapsed Time: 25:02:05", c.Do(() => time.Text));
+        }
+
+        internal static string Flags(params bool[] f) { return new string(f.Select(b => b ? 'T' : 'F').ToArray()); }
+        internal static ToolBarButton Btn(SELLANEXMain m, string name) { return ConsoleRun.Get<ToolBarButton>(m, name); }
+        static string Speed(SensorsControl s) { return ConsoleRun.Get<TextBox>(s, "m_txtSpeed").Text; }
+
+        [Fact]
+        public void S3_AcquiredFrameShowsInTheImageViewWithZoomAndARegionHistogram()
+        {
+            c.ClickLater(c.Main.menuAcquireFrame);
+            Assert.NotNull(ConsoleRun.FindForm(f => f.Text == "AcquiringFrame Abort", 10000));
+            ImgView view = (ImgView)ConsoleRun.FindForm(f => f is ImgView);
+            Assert.NotNull(view);
+            try
+            {
+                Assert.True(c.WaitStatus("Stopped"));
+                Assert.Null(ConsoleRun.FindForm(f => f.Text == "AcquiringFrame Abort", 500));
+                ToolBar bar = ConsoleRun.Get<ToolBar>(view, "m_toolbar");
+                Action<string> button = name => view.Invoke((Action)(() => ConsoleRun.Call(view, "m_toolbar_ButtonClick", bar,
+                    new ToolBarButtonClickEventArgs(ConsoleRun.Get<ToolBarButton>(view, name)))));
+                Assert.Equal(0, view.Zoom);                 // the 192 x 128 buffer fits: 1:1
+                button("toolBarButtonZoomIn");
+                Assert.Equal(-1, view.Zoom);
+                Assert.Equal("Image Zoom [2:1] - LClick to select / RClick to center", view.Invoke((Func<string>)(() => { view.Refresh(); return view.Text; })));
+                button("toolBarButtonZoomPan");
+                Assert.Equal(0, view.Zoom);
+
+                // Drag over the bars (buffer x 60..130, y 46..74) of the image centred in the panel.
+                int left = (int)view.Invoke((Func<int>)(() => (view.DstArea.Width - ConsoleRun.Get<Bitmap>(view, "m_Bmp").Width) / 2));
+                view.Invoke((Action)(() =>
+                {
+                    ConsoleRun.Call(view, "ImgView_panel_MouseDown", view, new MouseEventArgs(MouseButtons.Left, 1, left + 60, 46, 0));
+                    ConsoleRun.Call(view, "ImgView_panel_MouseMove", view, new MouseEventArgs(MouseButtons.Left, 1, left + 130, 74, 0));
+                    ConsoleRun.Call(view, "ImgView_panel_MouseUp", view, new MouseEventArgs(MouseButtons.Left, 1, left + 130, 74, 0));
+                }));
+                Assert.Equal("Selection area on real image: (W=70 x H=28) pixels", view.Invoke((Func<string>)(() => view.Message)));
+                view.BeginInvoke((Action)(() => button("toolBarButtonComputeHistograms")));
+                Histograms h = (Histograms)ConsoleRun.FindForm(f => f is Histograms);
+                Assert.NotNull(h);
+                Assert.True(ConsoleRun.Get<int>(h, "iMinGrayLevel") < 20);      // black bars
+                Assert.True(ConsoleRun.Get<int>(h, "iMaxGrayLevel") > 230);     // white spaces
+                h.Invoke((Action)h.Close);
+            }
+            finally
+            {
+                view.Invoke((Action)view.Close);
+            }
+        }
+
+        [Fact]
+        public void S4_DecodeResultsShowPackagesAndCodesAndAreClearedFromMenuAndToolbar()
+        {
+            SELLANEXMain m = c.Main;
+            c.Click(m.menuWindowsDecodeResult);
+            try
+            {
+                c.Click(m.btnStart);
+                Assert.True(ConsoleRun.WaitFor(() => c.Text(m.m_ChildPkgResults).Contains("PARCEL-7731")));
+                c.Click(m.btnStop);
+                Assert.True(c.WaitStatus("Stopped"));
+                string text = c.Text(m.m_ChildPkgResults);
+                Assert.Matches(@"Package \d{3}: H:320 Rx adv\.:12 ------\n400x300x320\n  11: 0123456789012\n  01: 8001234567895\n", text);
+                Assert.Matches(@"Package \d{3}: H:200 Rx adv\.:11 ------\nNOT SINGULATED ------\n", text);
+                RichTextBox box = ConsoleRun.Get<RichTextBox>(m.m_ChildPkgResults, "m_richTextBox");
+                Func<string, Color> colour = s => c.Do(() => { box.Select(box.Text.IndexOf(s), s.Length); return box.SelectionColor; });
+                Assert.Equal(SymbologyColor.Color('C').ToArgb(), colour("0123456789012").ToArgb());
+                Assert.Equal(SymbologyColor.Color('d').ToArgb(), colour("DATAMATRIX-0042").ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), colour("NOT SINGULATED").ToArgb());
+
+                c.Click(ConsoleRun.Get<MenuItem>(m, "menuItemClearDecodeResultsWin"));
+                Assert.Equal("", c.Text(m.m_ChildPkgResults));
+                c.Do(() => m.m_ChildPkgResults.Trace("line", Color.White));
+                c.Click(ConsoleRun.Get<ToolBarButton>(m, "btnClearPkgResults"));
+                Assert.Equal("", c.Text(m.m_ChildPkgResults));
+            }
+            finally
+            {
+                c.Click(m.menuWindowsDecodeResult);
+            }
+        }
+
+        [Fact]
+        public void S5_ActiveSlaveWindowsFollowTheChosenSlaveAndHideWhenIdle()
+        {
+            SELLANEXMain m = c.Main;
+            c.Click(Btn(m, "btnSlaveResults"));
+            c.Click(m.btnSlaveConveyor);
+            c.Click(m.btnSlaveSymbol);
+            c.Click(m.btnStart);
+            Assert.True(ConsoleRun.WaitFor(() => c.Text(m.m_SlFrameResults).Contains("Read:002 ------\n  0123456789012\n  8001234567895")
+                && c.Do(() => ConsoleRun.Get<int[]>(m.m_SlConveyorView, "m_ConvPositions") != null && ConsoleRun.Get<Bitmap>(m.m_SlSymbolView, "bmpImage") != null)));
+            Assert.Equal("Scan/s=500 m/s=2.00", c.Do(() => ConsoleRun.Get<StatusBar>(m.m_SlConveyorView, "statusBar").Panels[0].Text));
+            Assert.DoesNotContain("PARCEL-7731", c.Text(m.m_SlFrameResults));   // read by Side only
+
+            ContextMenu slaves = ConsoleRun.Get<ContextMenu>(m, "m_contextMenuSlaveIds");
+            c.Click(slaves.MenuItems[1]);
+            Assert.Equal(1, c.Do(() => c.Svc.CurrListeningSlaveId));
+            Assert.Equal("Side Frame Results|Side Conveyor View|Side Symbol View", c.Do(() => m.m_SlFrameResults.Text + "|" + m.m_SlConveyorView.Text + "|" + m.m_SlSymbolView.Text));
+            Assert.Equal("FT", c.Do(() => ConsoleJobsTests.Flags(ConsoleRun.Get<MenuItem>(m, "menuWindowsCurrActiveSlave").MenuItems[0].Checked, slaves.MenuItems[1].Checked)));
+            Assert.True(ConsoleRun.WaitFor(() => c.Text(m.m_SlFrameResults).Contains("PARCEL-7731")));
+            c.Click(m.btnStop);
+            Assert.True(c.WaitStatus("Stopped"));
+
+            // The status timer arms the idle time-out while the mouse stays still; it then hides them.
+            System.Windows.Forms.Timer idle = ConsoleRun.Get<System.Windows.Forms.Timer>(m, "SlaveWinTOutTimer");
+            Assert.True(ConsoleRun.WaitFor(() => c.Do(() => idle.Enabled)));
+            c.Do(() => idle.Interval = 100);
+            Assert.True(ConsoleRun.WaitFor(() => c.Do(() => !m.m_SlFrameResults.Visible && !m.m_SlConveyorView.Visible && !m.m_SlSymbolView.Visible)));
+            Assert.Equal("FFFFFF", c.Do(() => ConsoleJobsTests.Flags(Btn(m, "btnSlaveResults").Pushed, m.btnSlaveConveyor.Pushed, m.btnSlaveSymbol.Pushed,
+                m.menuWindowsSlFrameResults.Checked, m.menuWindowsSlConveyorView.Checked, m.menuWindowsSlSymbolView.Checked)));
+            c.Click(slaves.MenuItems[0]);
+        }
+
+        [Fact]
+        public void S6_StatusInformationShowsEachSlaveTheSensorsAndTheMessages()
+        {
+            SELLANEXMain m = c.Main;
+            c.Click(m.btnStatus);
+            try
+            {
+                c.Click(m.btnStart);
+                DecoderControl[] dc = c.Do(() => m.m_ChildStatus.Controls.OfType<DecoderControl>().ToArray());
+                SensorsControl sensors = c.Do(() => m.m_ChildStatus.Controls.OfType<SensorsControl>().Single());
+                Assert.True(ConsoleRun.WaitFor(() => c.Do(() => Speed(sensors) == "2000" && sensors.Triggering && sensors.PkgSqc > 0)));
+                Assert.Equal("Top 35 50|Side 40 60", c.Do(() => string.Join("|", dc.Select(d => d.SlaveName + " " + d.DecProcessingLoad + " " + d.TotProcessingLoad))));
+                Assert.Contains("Master: all slaves connected", c.Do(() => m.m_ChildStatus.Controls.OfType<TextBox>().Single().Text));
+                c.Click(m.btnStop);
+                Assert.True(c.WaitStatus("Stopped"));
+                Assert.True(ConsoleRun.WaitFor(() => c.Do(() => !sensors.Triggering && Speed(sensors) == "0")));
+            }
+            finally
+            {
+                c.Click(m.btnStatus);
+            }
+        }
+
+        [Fact]
+        public void S7_StatisticsCountWhatWasPlayedAgainstTheirReferences()
+        {
+            SELLANEXMain m = c.Main;
+            c.Click(m.btnStatistics);
+            try
+            {
+                CountersListViewEx counters = ConsoleRun.Get<CountersListViewEx>(m.m_ChildStatistics, "lvCounters");
+                Func<int, int, string> cell = (row, col) => c.Do(() => counters.Items[row].SubItems[col].Text);
+                c.Click(m.btnStart);
+                Assert.True(ConsoleRun.WaitFor(() => int.Parse(cell(0, 1)) >= 4));     // Packages
+                c.Click(m.btnStop);
+                Assert.True(c.WaitStatus("Stopped"));
+                Assert.True(ConsoleRun.WaitFor(() => cell(0, 1) == c.Do(() => (int.Parse(cell(1, 1)) + int.Parse(cell(2, 1))).ToString())));   // Read + NoRead
+                Assert.Equal("Packages|Read|NoRead|MultiRead|NotSingulated|Codes|TopReads|SideReads",
+                    c.Do(() => string.Join("|", counters.Items.Cast<ListViewItem>().Select(i => i.Text))));
+                float read = float.Parse(cell(1, 1)), packages = float.Parse(cell(0, 1));
+                Assert.Equal((100 * read / packages).ToString("F"), cell(1, 3));
+                ListView gauges = ConsoleRun.Get<ListView>(m.m_ChildStatistics, "lvGauges");
+                Assert.Equal("Speed|Height|CodesPerPackage", c.Do(() => string.Join("|", gauges.Items.Cast<ListViewItem>().Select(i => i.Text))));
+            }
+            finally
+            {
+                c.Click(m.btnStatistics);
+            }
+        }
+
+        [Fact]
+        public void S8_ResetsEmptyTheLogsAndTheStatistics()
+        {
+            SELLANEXMain m = c.Main;
+            string statLog = Path.Combine(ConsoleRun.Dir, "statistics.log");
+            c.Do(() => c.Svc.LogWrite("S8", "a line to reset", 15));
+            Assert.Contains("a line to reset", File.ReadAllText(ConsoleRun.Log));
+            c.Click(ConsoleRun.Get<MenuItem>(m, "menuResetLogFiles"));
+            Assert.DoesNotContain("a line to reset", File.ReadAllText(ConsoleRun.Log));
+
+            Assert.True(ConsoleRun.WaitFor(() => File.ReadAllLines(statLog).Length >= 3));
+            c.Click(ConsoleRun.Get<MenuItem>(m, "menuResetStatisticsLog"));
+            Assert.True(File.ReadAllLines(statLog).Length <= 1);
+
+            c.Click(m.btnStatistics);
+            try
+            {
+                CountersListViewEx counters = ConsoleRun.Get<CountersListViewEx>(m.m_ChildStatistics, "lvCounters");
+                c.Click(m.btnStart);
+                Assert.True(ConsoleRun.WaitFor(() => c.Do(() => counters.Items[0].SubItems[1].Text) != "0"));
+                c.Click(m.btnStop);
+                Assert.True(c.WaitStatus("Stopped"));
+                c.Click(ConsoleRun.Get<MenuItem>(m, "menuResetStatistics"));
+                Assert.True(ConsoleRun.WaitFor(() => c.Do(() => counters.Items[0].SubItems[1].Text) == "0"));
+            }
+            finally
+            {
+                c.Click(m.btnStatistics);
+            }
+        }
+
+        [Fact]
+        public void S14_SettingsDialogSetsTheBackgroundAndTheSlaveWindowTimeOut()
+        {
+            SELLANEXMain m = c.Main;
+            string picture = Path.Combine(ConsoleRun.Dir, "background.bmp");
+            using (Bitmap b = new Bitmap(40, 30))
+                b.Save(picture);
+            c.ClickLater(m.btnSettings);
+            SettingsDlg dlg = (SettingsDlg)ConsoleRun.FindForm(f => f is SettingsDlg);
+            Assert.NotNull(dlg);
+            dlg.Invoke((Action)(() =>
+            {
+                ConsoleRun.Get<ComboBox>(dlg, "SlaveWinCloseComboBox").SelectedIndex = 0;   // after 5 minutes
+                ConsoleRun.Get<TextBox>(dlg, "m_BkgImgFileName").Text = picture;
+                ConsoleRun.Get<Button>(dlg, "n_btnOK").PerformClick();
+            }));
+            Assert.True(ConsoleRun.WaitFor(() => !dlg.Visible));
+            Assert.True(ConsoleRun.WaitFor(() => c.Do(() => m.BackgroundImage != null)));
+            Assert.Equal(300000, c.Do(() => m.m_SettingDlg.SlaveWinTOut));
+            string config = File.ReadAllText(c.Config);
+            Assert.Contains("key=\"SlaveWinTOut\" value=\"0\"", config);
+            Assert.Contains("key=\"LogFileName\" value=\"" + picture + "\"", config);
+        }
+
+        [Fact]
+        public void S15_AboutShowsAndHidesAndHelpNeedsAManual()
+        {
+            SELLANEXMain m = c.Main;
+            GenericSplash about = ConsoleRun.Get<GenericSplash>(m, "m_ChildAbout");
+            c.Click(ConsoleRun.Get<MenuItem>(m, "menuHelpAbout"));
+            Assert.True(ConsoleRun.WaitFor(() => c.Do(() => about.Visible && about.Opacity >= 1)));
+            c.Do(() => ConsoleRun.Get<Button>(about, "m_OkBtn").PerformClick());
+            Assert.True(ConsoleRun.WaitFor(() => c.Do(() => !about.Visible)));
+
+            // No manual beside the tests: Help Index is off and F1 opens nothing.
+            Assert.False(c.Do(() => ConsoleRun.Get<MenuItem>(m, "menuItem10").Enabled));
+            c.Do(() => ConsoleRun.Call(m, "SELLANEXMain_KeyDown", m, new KeyEventArgs(Keys.F1)));
+            Assert.Null(c.Do(() => ConsoleRun.Get<Process>(m, "HelpViewerProcess")));
+        }
+    }
+
+    /// <summary>The console's jobs that start, end or restart it: a console each.</summary>
+    public class ConsoleLifeTests : IDisposable
+    {
+        public void Dispose()
+        {
+            ConsoleRun.EndWatchdogs();
+            File.Delete(ConsoleRun.Key);
+        }
+
+        [Fact]
+        public void S1_StartsWithTheWatchdogTheMasterAndADefaultConfigAndRefusesASecondStart()
+        {
+            string config = Path.Combine(ConsoleRun.Dir, "missing.xml");
+            File.Delete(config);
+            Task warned = ConsoleRun.Press("File Not Found Warning", "OK");
+            using (ConsoleRun c = new ConsoleRun(config))
+            {
+                Assert.True(warned.Wait(30000));
+                Assert.Contains("<sellanex>", File.ReadAllText(config));
+                Assert.True(ConsoleRun.WatchdogUp());
+                SELLANEXMain m = c.Main;
+                Assert.Equal("Stopped", c.Do(() => m.StatusMessage));
+                Assert.Equal("\r\nLinux node 5.10.0 / decoding service 3.2.1 (stand-in)\r\n\r\nDLPROT 2.4.0\r\n\r\nGUI gateway 1.7.0",
+                    c.Do(() => ConsoleRun.Get<GenericSplash>(m, "m_ChildAbout").Message));
+                Assert.Equal("Decoding System...|-|Top camera...|Side camera...|-|Controller...",
+                    c.Do(() => string.Join("|", m.menuRunGeniusOnNode.MenuItems.Cast<MenuItem>().Select(i => i.Text))));
+                Assert.Equal("127.0.0.1|127.0.0.1|127.0.0.1", string.Join("|", m.GeniusAddr.Where(a => a != null && a != "LocalHost")));
+                foreach (string menu in new[] { "m_contextMenuSlaveIds", "menuWindowsCurrActiveSlave" })
+                    Assert.Equal("Top+|Side-", c.Do(() => string.Join("|", ConsoleRun.Get<Menu>(m, menu).MenuItems.Cast<MenuItem>().Select(i => i.Text + (i.Checked ? "+" : "-")))));
+
+                // A second start finds this window by its title and ends at once.
+                using (Process second = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(ConsoleRun.Bin, "SELLANEX.exe") + "\"") { UseShellExecute = false, WorkingDirectory = ConsoleRun.Dir }))
+                    try
+                    {
+                        Assert.True(second.WaitForExit(30000));
+                        Assert.Equal(0, second.ExitCode);
+                    }
+                    finally
+                    {
+                        if (!second.HasExited) second.Kill();
+                    }
+                Assert.Empty(c.Errors);
+            }
+        }
+
+        [Fact]
+        public void S9_ShutdownAfterTwoConfirmationsEndsTheServiceAndTheConsole()
+        {
+            File.WriteAllText(ConsoleRun.Key, "key");
+            using (ConsoleRun c = new ConsoleRun())
+            {
+                Task answers = Task.Run(() =>
+                {
+                    ConsoleRun.Press(".:: WARNING ::.", "Yes").Wait();
+                    ConsoleRun.Press(".:: WARNING ::.", "Yes").Wait();
+                });
+                c.ClickLater(ConsoleJobsTests.Btn(c.Main, "btnShutdown"));
+                Assert.True(answers.Wait(30000));
+                Assert.True(c.Ui.Join(30000), "the program-exit event did not close the console");
+                Assert.Contains("System shutdown", File.ReadAllText(ConsoleRun.Log));
+                Assert.False(File.Exists(ConsoleRun.Key));
+                Assert.Contains("key=\"MainWidth\"", File.ReadAllText(c.Config));
+            }
+        }
+
+        [Fact]
+        public void S11_RestoreIsOfferedOnlyWhenStoppedWithABackup()
+        {
+            string backup = Path.Combine(ConsoleRun.Dir, "Backup");
+            if (Directory.Exists(backup)) Directory.Delete(backup, true);
+            using (ConsoleRun c = new ConsoleRun())
+            {
+                SELLANEXMain m = c.Main;
+                MenuItem tools = ConsoleRun.Get<MenuItem>(m, "menuItem3");
+                Func<bool> offered = () => c.Do(() => { ConsoleRun.Call(tools, "OnPopup", EventArgs.Empty); return m.menuSystemRestore.Enabled; });
+                Assert.False(offered());
+                Directory.CreateDirectory(backup);
+                File.WriteAllText(Path.Combine(backup, "system.zip"), "");
+                Assert.True(offered());
+                c.Click(m.btnStart);
+                Assert.True(c.WaitStatus("Processing"));
+                Assert.False(offered());
+                c.Click(m.btnStop);
+                Assert.True(c.WaitStatus("Stopped"));
+
+                // Restore: the service restarts (its program-exit event), the console waits for it.
+                c.Click(m.menuSystemRestore);
+                Assert.True(c.WaitStatus("Disconnected"));
+                Assert.Equal("FFFF", c.Do(() => ConsoleJobsTests.Flags(m.btnStart.Enabled, m.menuStartProcessing.Enabled, m.menuSystemRestore.Enabled, m.btnSettings.Enabled)));
+                Assert.Contains("Program restore", File.ReadAllText(ConsoleRun.Log));
+            }
+            Directory.Delete(backup, true);
+        }
+
+        [Fact]
+        public void S16_LayoutComesBackAfterExitWhichDeletesTheRememberedKey()
+        {
+            string config = ConsoleRun.NewConfig();
+            File.WriteAllText(ConsoleRun.Key, "key");
+            using (ConsoleRun c = new ConsoleRun(config))
+            {
+                SELLANEXMain m = c.Main;
+                c.Click(m.btnDecodeResults);
+                c.Click(m.btnStatus);
+                c.Do(() => m.m_ChildStatus.Location = new Point(100, 120));
+                c.Click(ConsoleRun.Get<ContextMenu>(m, "m_contextMenuSlaveIds").MenuItems[1]);
+                c.Click(ConsoleRun.Get<MenuItem>(m, "menuExit"));
+                Assert.True(c.Ui.Join(30000));
+            }
+            Assert.False(File.Exists(ConsoleRun.Key));
+            Assert.Contains("key=\"StatCounter.Col0Width\"", File.ReadAllText(config));
+            using (ConsoleRun c = new ConsoleRun(config))
+            {
+                SELLANEXMain m = c.Main;
+                Assert.Equal("TTTTFF", c.Do(() => ConsoleJobsTests.Flags(m.m_ChildPkgResults.Visible, m.btnDecodeResults.Pushed,
+                    m.m_ChildStatus.Visible, m.menuWindowsStatusInformation.Checked, m.m_ChildStatistics.Visible, m.btnStatistics.Pushed)));
+                Assert.Equal(new Point(100, 120), c.Do(() => m.m_ChildStatus.Location));
+                Assert.Equal("Side Conveyor View", c.Do(() => m.m_SlConveyorView.Text));
+            }
+        }
+
+        [Fact]
+        public void S17_TheConsoleRelaunchesItselfWhenTheServiceRestarts()
+        {
+            string exe = Path.Combine(ConsoleRun.Bin, "SELLANEX.exe"), before = Path.Combine(ConsoleRun.Bin, "DecoderGUIConfig.xml");
+            int[] running = ConsoleRun.Processes(exe);
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\" \"" + ConsoleRun.NewConfig() + "\"") { UseShellExecute = false, WorkingDirectory = ConsoleRun.Bin };
+            start.EnvironmentVariables["DECODER_SCENARIO"] = ConsoleRun.Scenario("timing 0.3 restart 1", "at 3 restart");
+            bool hadConfig = File.Exists(before);
+            using (Process first = Process.Start(start))
+                try
+                {
+                    Func<int[]> relaunched = () => ConsoleRun.Processes(exe).Except(running).Where(id => id != first.Id).ToArray();
+                    Assert.True(ConsoleRun.WaitFor(() => first.HasExited && relaunched().Length > 0, 60000), "no console was relaunched");
+                    Thread.Sleep(1500);
+                    Assert.NotEmpty(relaunched());      // not refused as a second start
+                }
+                finally
+                {
+                    if (!first.HasExited) first.Kill();
+                    ConsoleRun.WaitFor(() => { ConsoleRun.End(ConsoleRun.Processes(exe).Except(running)); return ConsoleRun.Processes(exe).Except(running).Count() == 0; }, 10000);
+                    if (!hadConfig) File.Delete(before);
+                }
+        }
+    }
+}
