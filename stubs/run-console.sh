@@ -62,6 +62,7 @@ if [ -z "${DISPLAY:-}" ]; then
   trap 'kill $xvfb 2>/dev/null' EXIT
   export DISPLAY=:99
   sleep 1
+  kill -0 $xvfb 2>/dev/null || { echo "Xvfb could not take display :99: set DISPLAY"; exit 1; }
 fi
 
 cd "$run" || exit 1

@@ -2084,6 +2084,8 @@ namespace SELLANEX
 				svc.Disconnect();
 
 			e.Cancel = false;
+			// A start that Load refused ends before the child windows exist: nothing to save.
+			if (m_ChildPkgResults == null) return;
 
 			// close child windows, and save status
 			m_ChildPkgResults.StoreConfig(m_Settings);

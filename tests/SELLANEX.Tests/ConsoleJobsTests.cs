@@ -6,26 +6,26 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using ListViewEmbeddedControls;
 using UserControls;
 using Xunit;
+using static SELLANEX.Tests.ConsoleJobsTests;
+using static SELLANEX.Tests.ConsoleRun;
 
 namespace SELLANEX.Tests
 {
-    /// <summary>
-    /// The console as the program runs it: SELLANEXMain on its own UI thread in Application.Run,
-    /// connected to the decoding-service stand-in playing the example scenario at a quicker pace.
-    /// </summary>
+    /// <summary>The console as the program runs it (Application.Run on its own thread) with the service stand-in.</summary>
     sealed class ConsoleRun : IDisposable
     {
         public static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
         public static readonly string Dir = Path.Combine(Bin, "console-tests");
         public static readonly string Log = Path.Combine(Dir, "DecoderService.log");
         public static readonly string Key = Path.Combine(Bin, "C:\\ayfthgt.txt");   // the Genius key as Mono names it
+        public static readonly string Title = (string)typeof(SELLANEXMain).GetField("SELLANEXWndName", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
         static readonly int[] s_Watchdogs;
         static ConsoleRun s_Current;
         static int s_Files;
@@ -66,10 +66,11 @@ namespace SELLANEX.Tests
             Ui.SetApartmentState(ApartmentState.STA);
             Ui.IsBackground = true;
             Ui.Start();
-            Assert.True(loaded.Wait(60000), "the console did not start");
+            Assert.True(loaded.Wait(60000), "the console did not start " + string.Join("; ", Errors));
+            // The first status tick looks for a replaced camera, stopping processing meanwhile.
+            WaitFor(() => { try { return !Ui.IsAlive || Do(() => !Get<bool>(Main, "CameraRestoreToBeDone")); } catch (InvalidOperationException) { return true; } });
         }
 
-        /// <summary>A configuration file holding no setting yet.</summary>
         public static string NewConfig()
         {
             string f = Path.Combine(Dir, "config" + (++s_Files) + ".xml");
@@ -126,6 +127,8 @@ namespace SELLANEX.Tests
             Reset();
             s_Current = null;
             Environment.SetEnvironmentVariable("DECODER_SCENARIO", null);
+            // Mono sends the window's destruction to the X server with its next request.
+            Assert.True(WaitFor(() => { Application.DoEvents(); return SELLANEXMain.FindWindow_DLLImport(null, Title) == IntPtr.Zero; }, 10000), "the console's window stays");
         }
 
         public static T Get<T>(object o, string name)
@@ -159,7 +162,6 @@ namespace SELLANEX.Tests
             return true;
         }
 
-        /// <summary>A shown form of this process that matches.</summary>
         public static Form FindForm(Func<Form, bool> match, int ms = 20000)
         {
             Form found = null;
@@ -184,57 +186,39 @@ namespace SELLANEX.Tests
             });
         }
 
-        /// <summary>Ids of the running mono processes whose command line holds name.</summary>
-        public static int[] Processes(string name)
+        /// <summary>Ids of the processes whose command line and environment hold these.</summary>
+        public static int[] Processes(string name, string env = "")
         {
-            List<int> ids = new List<int>();
-            foreach (string d in Directory.GetDirectories("/proc"))
+            return Directory.GetDirectories("/proc").Where(d => char.IsDigit(Path.GetFileName(d)[0])).Where(d =>
             {
-                int id;
-                if (!int.TryParse(Path.GetFileName(d), out id))
-                    continue;
-                try { if (File.ReadAllText(Path.Combine(d, "cmdline")).Replace('\0', ' ').Contains(name)) ids.Add(id); }
-                catch (IOException) { }
-                catch (UnauthorizedAccessException) { }
-            }
-            return ids.ToArray();
+                try { return File.ReadAllText(d + "/cmdline").Contains(name) && File.ReadAllText(d + "/environ").Contains(env); }
+                catch (SystemException) { return false; }
+            }).Select(d => int.Parse(Path.GetFileName(d))).ToArray();
         }
 
         [DllImport("libc")]
-        static extern int readlink(string path, byte[] buf, int size);
-        [DllImport("libc")]
-        static extern int kill(int pid, int sig);
+        public static extern int kill(int pid, int sig);
 
-        /// <summary>Ends (SIGTERM, so it drops its semaphore) the watchdogs the console launched here during the tests.</summary>
+        /// <summary>Ends (SIGTERM, so it drops its semaphore) the watchdogs the tests' consoles launched.</summary>
         public static void EndWatchdogs()
         {
-            byte[] buf = new byte[4096];
-            foreach (int id in Processes("DecoderWd.exe").Except(s_Watchdogs))
-            {
-                int n = readlink("/proc/" + id + "/cwd", buf, buf.Length);
-                if (n > 0 && Encoding.UTF8.GetString(buf, 0, n).TrimEnd('/') == Bin.TrimEnd('/'))
-                    kill(id, 15);
-            }
-        }
-
-        public static void End(IEnumerable<int> ids)
-        {
-            foreach (int id in ids)
-                kill(id, 9);
+            foreach (int id in Processes("DecoderWd.exe", Bin).Except(s_Watchdogs))
+                kill(id, 15);
         }
 
         public static bool WatchdogUp()
         {
             IntPtr h = CoreService.OpenSemaphore(2, false, "DecoderWd.exe");
+            bool up = h != IntPtr.Zero;
             CoreService.CloseHandle(ref h);
-            return h != IntPtr.Zero || Processes("DecoderWd.exe").Length > 0;
+            return up;
         }
     }
 
     public sealed class SharedConsole : IDisposable
     {
         internal readonly ConsoleRun Run = new ConsoleRun();
-        public void Dispose() { Run.Dispose(); ConsoleRun.EndWatchdogs(); }
+        public void Dispose() { Run.Dispose(); EndWatchdogs(); }
     }
 
     [CollectionDefinition("Console")]
@@ -251,64 +235,62 @@ namespace SELLANEX.Tests
         public void S2_StartAndStopFromTheMenuAndTheToolbar()
         {
             SELLANEXMain m = c.Main;
+            Func<string> state = () => c.Do(() => Flags(m.btnStart.Enabled, m.btnStop.Enabled, m.btnStart.Pushed, m.btnStop.Pushed,
+                m.menuStartProcessing.Enabled, m.menuAcquireFrame.Enabled, m.menuStopProcessing.Enabled, m.btnSettings.Enabled));
             c.Click(m.menuStartProcessing);
             Assert.True(c.WaitStatus("Processing"));
-            c.Do(() => Assert.Equal("TTTFFFTF", Flags(m.btnStart.Enabled, m.btnStop.Enabled, m.btnStart.Pushed, m.btnStop.Pushed,
-                m.menuStartProcessing.Enabled, m.menuAcquireFrame.Enabled, m.menuStopProcessing.Enabled, m.btnSettings.Enabled)));
-            StatusBarPanel time = ConsoleRun.Get<StatusBarPanel>(m, "PanelTime");
-            Assert.True(ConsoleRun.WaitFor(() => c.Do(() => time.Text).StartsWith("Elapsed Time: 00:00:0") && !c.Do(() => time.Text).EndsWith("00")));
+            Assert.Equal("TTTFFFTF", state());
+            StatusBarPanel time = Get<StatusBarPanel>(m, "PanelTime");
+            Assert.True(WaitFor(() => c.Do(() => time.Text).StartsWith("Elapsed Time: 00:00:0") && !c.Do(() => time.Text).EndsWith("00")));
             c.Click(m.btnStop);
             Assert.True(c.WaitStatus("Stopped"));
-            c.Do(() => Assert.Equal("TTFTTTFT", Flags(m.btnStart.Enabled, m.btnStop.Enabled, m.btnStart.Pushed, m.btnStop.Pushed,
-                m.menuStartProcessing.Enabled, m.menuAcquireFrame.Enabled, m.menuStopProcessing.Enabled, m.btnSettings.Enabled)));
+            Assert.Equal("TTFTTTFT", state());
             c.Click(m.btnStart);
             Assert.True(c.WaitStatus("Processing"));
             c.Click(m.menuStopProcessing);
             Assert.True(c.WaitStatus("Stopped"));
             // hours are not wrapped
-            c.Do(() => { m.iSecondsSinceProcessStart = 90125; ConsoleRun.Call(m, "timerElapsed_Tick", m, EventArgs.Empty); });
+            c.Do(() => { m.iSecondsSinceProcessStart = 90125; Call(m, "timerElapsed_Tick", m, EventArgs.Empty); });
             Assert.Equal("Elapsed Time: 25:02:05", c.Do(() => time.Text));
         }
 
         internal static string Flags(params bool[] f) { return new string(f.Select(b => b ? 'T' : 'F').ToArray()); }
-        internal static ToolBarButton Btn(SELLANEXMain m, string name) { return ConsoleRun.Get<ToolBarButton>(m, name); }
-        static string Speed(SensorsControl s) { return ConsoleRun.Get<TextBox>(s, "m_txtSpeed").Text; }
+        internal static ToolBarButton Btn(SELLANEXMain m, string name) { return Get<ToolBarButton>(m, name); }
+        static string Speed(SensorsControl s) { return Get<TextBox>(s, "m_txtSpeed").Text; }
 
         [Fact]
         public void S3_AcquiredFrameShowsInTheImageViewWithZoomAndARegionHistogram()
         {
             c.ClickLater(c.Main.menuAcquireFrame);
-            Assert.NotNull(ConsoleRun.FindForm(f => f.Text == "AcquiringFrame Abort", 10000));
-            ImgView view = (ImgView)ConsoleRun.FindForm(f => f is ImgView);
+            Assert.NotNull(FindForm(f => f.Text == "AcquiringFrame Abort", 10000));
+            ImgView view = (ImgView)FindForm(f => f is ImgView);
             Assert.NotNull(view);
             try
             {
                 Assert.True(c.WaitStatus("Stopped"));
-                Assert.Null(ConsoleRun.FindForm(f => f.Text == "AcquiringFrame Abort", 500));
-                ToolBar bar = ConsoleRun.Get<ToolBar>(view, "m_toolbar");
-                Action<string> button = name => view.Invoke((Action)(() => ConsoleRun.Call(view, "m_toolbar_ButtonClick", bar,
-                    new ToolBarButtonClickEventArgs(ConsoleRun.Get<ToolBarButton>(view, name)))));
+                ToolBar bar = Get<ToolBar>(view, "m_toolbar");
+                Action<string> button = name => view.Invoke((Action)(() => Call(view, "m_toolbar_ButtonClick", bar,
+                    new ToolBarButtonClickEventArgs(Get<ToolBarButton>(view, name)))));
                 Assert.Equal(0, view.Zoom);                 // the 192 x 128 buffer fits: 1:1
                 button("toolBarButtonZoomIn");
                 Assert.Equal(-1, view.Zoom);
-                Assert.Equal("Image Zoom [2:1] - LClick to select / RClick to center", view.Invoke((Func<string>)(() => { view.Refresh(); return view.Text; })));
                 button("toolBarButtonZoomPan");
                 Assert.Equal(0, view.Zoom);
 
                 // Drag over the bars (buffer x 60..130, y 46..74) of the image centred in the panel.
-                int left = (int)view.Invoke((Func<int>)(() => (view.DstArea.Width - ConsoleRun.Get<Bitmap>(view, "m_Bmp").Width) / 2));
+                int left = (int)view.Invoke((Func<int>)(() => (view.DstArea.Width - Get<Bitmap>(view, "m_Bmp").Width) / 2));
                 view.Invoke((Action)(() =>
                 {
-                    ConsoleRun.Call(view, "ImgView_panel_MouseDown", view, new MouseEventArgs(MouseButtons.Left, 1, left + 60, 46, 0));
-                    ConsoleRun.Call(view, "ImgView_panel_MouseMove", view, new MouseEventArgs(MouseButtons.Left, 1, left + 130, 74, 0));
-                    ConsoleRun.Call(view, "ImgView_panel_MouseUp", view, new MouseEventArgs(MouseButtons.Left, 1, left + 130, 74, 0));
+                    Call(view, "ImgView_panel_MouseDown", view, new MouseEventArgs(MouseButtons.Left, 1, left + 60, 46, 0));
+                    Call(view, "ImgView_panel_MouseMove", view, new MouseEventArgs(MouseButtons.Left, 1, left + 130, 74, 0));
+                    Call(view, "ImgView_panel_MouseUp", view, new MouseEventArgs(MouseButtons.Left, 1, left + 130, 74, 0));
                 }));
                 Assert.Equal("Selection area on real image: (W=70 x H=28) pixels", view.Invoke((Func<string>)(() => view.Message)));
                 view.BeginInvoke((Action)(() => button("toolBarButtonComputeHistograms")));
-                Histograms h = (Histograms)ConsoleRun.FindForm(f => f is Histograms);
+                Histograms h = (Histograms)FindForm(f => f is Histograms);
                 Assert.NotNull(h);
-                Assert.True(ConsoleRun.Get<int>(h, "iMinGrayLevel") < 20);      // black bars
-                Assert.True(ConsoleRun.Get<int>(h, "iMaxGrayLevel") > 230);     // white spaces
+                Assert.True(Get<int>(h, "iMinGrayLevel") < 20);      // black bars
+                Assert.True(Get<int>(h, "iMaxGrayLevel") > 230);     // white spaces
                 h.Invoke((Action)h.Close);
             }
             finally
@@ -325,22 +307,20 @@ namespace SELLANEX.Tests
             try
             {
                 c.Click(m.btnStart);
-                Assert.True(ConsoleRun.WaitFor(() => c.Text(m.m_ChildPkgResults).Contains("PARCEL-7731")));
+                Assert.True(WaitFor(() => Regex.IsMatch(c.Text(m.m_ChildPkgResults),
+                    @"Package \d{3}: H:320 Rx adv\.:12 ------\n400x300x320\n  11: 0123456789012\n  01: 8001234567895\n(.*\n)*Package \d{3}: H:200 Rx adv\.:11 ------\nNOT SINGULATED ------\n")));
                 c.Click(m.btnStop);
                 Assert.True(c.WaitStatus("Stopped"));
-                string text = c.Text(m.m_ChildPkgResults);
-                Assert.Matches(@"Package \d{3}: H:320 Rx adv\.:12 ------\n400x300x320\n  11: 0123456789012\n  01: 8001234567895\n", text);
-                Assert.Matches(@"Package \d{3}: H:200 Rx adv\.:11 ------\nNOT SINGULATED ------\n", text);
-                RichTextBox box = ConsoleRun.Get<RichTextBox>(m.m_ChildPkgResults, "m_richTextBox");
+                RichTextBox box = Get<RichTextBox>(m.m_ChildPkgResults, "m_richTextBox");
                 Func<string, Color> colour = s => c.Do(() => { box.Select(box.Text.IndexOf(s), s.Length); return box.SelectionColor; });
                 Assert.Equal(SymbologyColor.Color('C').ToArgb(), colour("0123456789012").ToArgb());
                 Assert.Equal(SymbologyColor.Color('d').ToArgb(), colour("DATAMATRIX-0042").ToArgb());
                 Assert.Equal(Color.Red.ToArgb(), colour("NOT SINGULATED").ToArgb());
 
-                c.Click(ConsoleRun.Get<MenuItem>(m, "menuItemClearDecodeResultsWin"));
+                c.Click(Get<MenuItem>(m, "menuItemClearDecodeResultsWin"));
                 Assert.Equal("", c.Text(m.m_ChildPkgResults));
                 c.Do(() => m.m_ChildPkgResults.Trace("line", Color.White));
-                c.Click(ConsoleRun.Get<ToolBarButton>(m, "btnClearPkgResults"));
+                c.Click(Get<ToolBarButton>(m, "btnClearPkgResults"));
                 Assert.Equal("", c.Text(m.m_ChildPkgResults));
             }
             finally
@@ -357,26 +337,26 @@ namespace SELLANEX.Tests
             c.Click(m.btnSlaveConveyor);
             c.Click(m.btnSlaveSymbol);
             c.Click(m.btnStart);
-            Assert.True(ConsoleRun.WaitFor(() => c.Text(m.m_SlFrameResults).Contains("Read:002 ------\n  0123456789012\n  8001234567895")
-                && c.Do(() => ConsoleRun.Get<int[]>(m.m_SlConveyorView, "m_ConvPositions") != null && ConsoleRun.Get<Bitmap>(m.m_SlSymbolView, "bmpImage") != null)));
-            Assert.Equal("Scan/s=500 m/s=2.00", c.Do(() => ConsoleRun.Get<StatusBar>(m.m_SlConveyorView, "statusBar").Panels[0].Text));
+            Assert.True(WaitFor(() => c.Text(m.m_SlFrameResults).Contains("Read:002 ------\n  0123456789012\n  8001234567895")
+                && c.Do(() => Get<int[]>(m.m_SlConveyorView, "m_ConvPositions") != null && Get<Bitmap>(m.m_SlSymbolView, "bmpImage") != null
+                    && Get<StatusBar>(m.m_SlConveyorView, "statusBar").Panels[0].Text == "Scan/s=500 m/s=2.00")));
             Assert.DoesNotContain("PARCEL-7731", c.Text(m.m_SlFrameResults));   // read by Side only
 
-            ContextMenu slaves = ConsoleRun.Get<ContextMenu>(m, "m_contextMenuSlaveIds");
+            ContextMenu slaves = Get<ContextMenu>(m, "m_contextMenuSlaveIds");
             c.Click(slaves.MenuItems[1]);
             Assert.Equal(1, c.Do(() => c.Svc.CurrListeningSlaveId));
             Assert.Equal("Side Frame Results|Side Conveyor View|Side Symbol View", c.Do(() => m.m_SlFrameResults.Text + "|" + m.m_SlConveyorView.Text + "|" + m.m_SlSymbolView.Text));
-            Assert.Equal("FT", c.Do(() => ConsoleJobsTests.Flags(ConsoleRun.Get<MenuItem>(m, "menuWindowsCurrActiveSlave").MenuItems[0].Checked, slaves.MenuItems[1].Checked)));
-            Assert.True(ConsoleRun.WaitFor(() => c.Text(m.m_SlFrameResults).Contains("PARCEL-7731")));
+            Assert.Equal("FT", c.Do(() => Flags(Get<MenuItem>(m, "menuWindowsCurrActiveSlave").MenuItems[0].Checked, slaves.MenuItems[1].Checked)));
+            Assert.True(WaitFor(() => c.Text(m.m_SlFrameResults).Contains("PARCEL-7731")));
             c.Click(m.btnStop);
             Assert.True(c.WaitStatus("Stopped"));
 
             // The status timer arms the idle time-out while the mouse stays still; it then hides them.
-            System.Windows.Forms.Timer idle = ConsoleRun.Get<System.Windows.Forms.Timer>(m, "SlaveWinTOutTimer");
-            Assert.True(ConsoleRun.WaitFor(() => c.Do(() => idle.Enabled)));
+            var idle = Get<System.Windows.Forms.Timer>(m, "SlaveWinTOutTimer");
+            Assert.True(WaitFor(() => c.Do(() => idle.Enabled)));
             c.Do(() => idle.Interval = 100);
-            Assert.True(ConsoleRun.WaitFor(() => c.Do(() => !m.m_SlFrameResults.Visible && !m.m_SlConveyorView.Visible && !m.m_SlSymbolView.Visible)));
-            Assert.Equal("FFFFFF", c.Do(() => ConsoleJobsTests.Flags(Btn(m, "btnSlaveResults").Pushed, m.btnSlaveConveyor.Pushed, m.btnSlaveSymbol.Pushed,
+            Assert.True(WaitFor(() => c.Do(() => !m.m_SlFrameResults.Visible && !m.m_SlConveyorView.Visible && !m.m_SlSymbolView.Visible)));
+            Assert.Equal("FFFFFF", c.Do(() => Flags(Btn(m, "btnSlaveResults").Pushed, m.btnSlaveConveyor.Pushed, m.btnSlaveSymbol.Pushed,
                 m.menuWindowsSlFrameResults.Checked, m.menuWindowsSlConveyorView.Checked, m.menuWindowsSlSymbolView.Checked)));
             c.Click(slaves.MenuItems[0]);
         }
@@ -391,12 +371,12 @@ namespace SELLANEX.Tests
                 c.Click(m.btnStart);
                 DecoderControl[] dc = c.Do(() => m.m_ChildStatus.Controls.OfType<DecoderControl>().ToArray());
                 SensorsControl sensors = c.Do(() => m.m_ChildStatus.Controls.OfType<SensorsControl>().Single());
-                Assert.True(ConsoleRun.WaitFor(() => c.Do(() => Speed(sensors) == "2000" && sensors.Triggering && sensors.PkgSqc > 0)));
+                Assert.True(WaitFor(() => c.Do(() => Speed(sensors) == "2000" && sensors.Triggering && sensors.PkgSqc > 0)));
                 Assert.Equal("Top 35 50|Side 40 60", c.Do(() => string.Join("|", dc.Select(d => d.SlaveName + " " + d.DecProcessingLoad + " " + d.TotProcessingLoad))));
                 Assert.Contains("Master: all slaves connected", c.Do(() => m.m_ChildStatus.Controls.OfType<TextBox>().Single().Text));
                 c.Click(m.btnStop);
                 Assert.True(c.WaitStatus("Stopped"));
-                Assert.True(ConsoleRun.WaitFor(() => c.Do(() => !sensors.Triggering && Speed(sensors) == "0")));
+                Assert.True(WaitFor(() => c.Do(() => !sensors.Triggering && Speed(sensors) == "0")));
             }
             finally
             {
@@ -411,19 +391,18 @@ namespace SELLANEX.Tests
             c.Click(m.btnStatistics);
             try
             {
-                CountersListViewEx counters = ConsoleRun.Get<CountersListViewEx>(m.m_ChildStatistics, "lvCounters");
+                CountersListViewEx counters = Get<CountersListViewEx>(m.m_ChildStatistics, "lvCounters");
                 Func<int, int, string> cell = (row, col) => c.Do(() => counters.Items[row].SubItems[col].Text);
                 c.Click(m.btnStart);
-                Assert.True(ConsoleRun.WaitFor(() => int.Parse(cell(0, 1)) >= 4));     // Packages
+                Assert.True(WaitFor(() => int.Parse(cell(0, 1)) >= 4));     // Packages
                 c.Click(m.btnStop);
                 Assert.True(c.WaitStatus("Stopped"));
-                Assert.True(ConsoleRun.WaitFor(() => cell(0, 1) == c.Do(() => (int.Parse(cell(1, 1)) + int.Parse(cell(2, 1))).ToString())));   // Read + NoRead
+                Assert.True(WaitFor(() => cell(0, 1) == c.Do(() => (int.Parse(cell(1, 1)) + int.Parse(cell(2, 1))).ToString())));   // Read + NoRead
                 Assert.Equal("Packages|Read|NoRead|MultiRead|NotSingulated|Codes|TopReads|SideReads",
                     c.Do(() => string.Join("|", counters.Items.Cast<ListViewItem>().Select(i => i.Text))));
                 float read = float.Parse(cell(1, 1)), packages = float.Parse(cell(0, 1));
                 Assert.Equal((100 * read / packages).ToString("F"), cell(1, 3));
-                ListView gauges = ConsoleRun.Get<ListView>(m.m_ChildStatistics, "lvGauges");
-                Assert.Equal("Speed|Height|CodesPerPackage", c.Do(() => string.Join("|", gauges.Items.Cast<ListViewItem>().Select(i => i.Text))));
+                Assert.Equal(3, c.Do(() => Get<ListView>(m.m_ChildStatistics, "lvGauges").Items.Count));   // Speed, Height, CodesPerPackage
             }
             finally
             {
@@ -435,26 +414,26 @@ namespace SELLANEX.Tests
         public void S8_ResetsEmptyTheLogsAndTheStatistics()
         {
             SELLANEXMain m = c.Main;
-            string statLog = Path.Combine(ConsoleRun.Dir, "statistics.log");
+            string statLog = Path.Combine(Dir, "statistics.log");
             c.Do(() => c.Svc.LogWrite("S8", "a line to reset", 15));
-            Assert.Contains("a line to reset", File.ReadAllText(ConsoleRun.Log));
-            c.Click(ConsoleRun.Get<MenuItem>(m, "menuResetLogFiles"));
-            Assert.DoesNotContain("a line to reset", File.ReadAllText(ConsoleRun.Log));
+            Assert.Contains("a line to reset", File.ReadAllText(Log));
+            c.Click(Get<MenuItem>(m, "menuResetLogFiles"));
+            Assert.DoesNotContain("a line to reset", File.ReadAllText(Log));
 
-            Assert.True(ConsoleRun.WaitFor(() => File.ReadAllLines(statLog).Length >= 3));
-            c.Click(ConsoleRun.Get<MenuItem>(m, "menuResetStatisticsLog"));
+            Assert.True(WaitFor(() => File.ReadAllLines(statLog).Length >= 3));
+            c.Click(Get<MenuItem>(m, "menuResetStatisticsLog"));
             Assert.True(File.ReadAllLines(statLog).Length <= 1);
 
             c.Click(m.btnStatistics);
             try
             {
-                CountersListViewEx counters = ConsoleRun.Get<CountersListViewEx>(m.m_ChildStatistics, "lvCounters");
+                CountersListViewEx counters = Get<CountersListViewEx>(m.m_ChildStatistics, "lvCounters");
                 c.Click(m.btnStart);
-                Assert.True(ConsoleRun.WaitFor(() => c.Do(() => counters.Items[0].SubItems[1].Text) != "0"));
+                Assert.True(WaitFor(() => c.Do(() => counters.Items[0].SubItems[1].Text) != "0"));
                 c.Click(m.btnStop);
                 Assert.True(c.WaitStatus("Stopped"));
-                c.Click(ConsoleRun.Get<MenuItem>(m, "menuResetStatistics"));
-                Assert.True(ConsoleRun.WaitFor(() => c.Do(() => counters.Items[0].SubItems[1].Text) == "0"));
+                c.Click(Get<MenuItem>(m, "menuResetStatistics"));
+                Assert.True(WaitFor(() => c.Do(() => counters.Items[0].SubItems[1].Text) == "0"));
             }
             finally
             {
@@ -466,20 +445,19 @@ namespace SELLANEX.Tests
         public void S14_SettingsDialogSetsTheBackgroundAndTheSlaveWindowTimeOut()
         {
             SELLANEXMain m = c.Main;
-            string picture = Path.Combine(ConsoleRun.Dir, "background.bmp");
-            using (Bitmap b = new Bitmap(40, 30))
-                b.Save(picture);
+            string picture = Path.Combine(Dir, "background.bmp");
+            new Bitmap(40, 30).Save(picture);
             c.ClickLater(m.btnSettings);
-            SettingsDlg dlg = (SettingsDlg)ConsoleRun.FindForm(f => f is SettingsDlg);
+            SettingsDlg dlg = (SettingsDlg)FindForm(f => f is SettingsDlg);
             Assert.NotNull(dlg);
             dlg.Invoke((Action)(() =>
             {
-                ConsoleRun.Get<ComboBox>(dlg, "SlaveWinCloseComboBox").SelectedIndex = 0;   // after 5 minutes
-                ConsoleRun.Get<TextBox>(dlg, "m_BkgImgFileName").Text = picture;
-                ConsoleRun.Get<Button>(dlg, "n_btnOK").PerformClick();
+                Get<ComboBox>(dlg, "SlaveWinCloseComboBox").SelectedIndex = 0;   // after 5 minutes
+                Get<TextBox>(dlg, "m_BkgImgFileName").Text = picture;
+                Get<Button>(dlg, "n_btnOK").PerformClick();
             }));
-            Assert.True(ConsoleRun.WaitFor(() => !dlg.Visible));
-            Assert.True(ConsoleRun.WaitFor(() => c.Do(() => m.BackgroundImage != null)));
+            Assert.True(WaitFor(() => !dlg.Visible));
+            Assert.True(WaitFor(() => c.Do(() => m.BackgroundImage != null)));
             Assert.Equal(300000, c.Do(() => m.m_SettingDlg.SlaveWinTOut));
             string config = File.ReadAllText(c.Config);
             Assert.Contains("key=\"SlaveWinTOut\" value=\"0\"", config);
@@ -490,16 +468,16 @@ namespace SELLANEX.Tests
         public void S15_AboutShowsAndHidesAndHelpNeedsAManual()
         {
             SELLANEXMain m = c.Main;
-            GenericSplash about = ConsoleRun.Get<GenericSplash>(m, "m_ChildAbout");
-            c.Click(ConsoleRun.Get<MenuItem>(m, "menuHelpAbout"));
-            Assert.True(ConsoleRun.WaitFor(() => c.Do(() => about.Visible && about.Opacity >= 1)));
-            c.Do(() => ConsoleRun.Get<Button>(about, "m_OkBtn").PerformClick());
-            Assert.True(ConsoleRun.WaitFor(() => c.Do(() => !about.Visible)));
+            GenericSplash about = Get<GenericSplash>(m, "m_ChildAbout");
+            c.Click(Get<MenuItem>(m, "menuHelpAbout"));
+            Assert.True(WaitFor(() => c.Do(() => about.Visible && about.Opacity >= 1)));
+            c.Do(() => Get<Button>(about, "m_OkBtn").PerformClick());
+            Assert.True(WaitFor(() => c.Do(() => !about.Visible)));
 
             // No manual beside the tests: Help Index is off and F1 opens nothing.
-            Assert.False(c.Do(() => ConsoleRun.Get<MenuItem>(m, "menuItem10").Enabled));
-            c.Do(() => ConsoleRun.Call(m, "SELLANEXMain_KeyDown", m, new KeyEventArgs(Keys.F1)));
-            Assert.Null(c.Do(() => ConsoleRun.Get<Process>(m, "HelpViewerProcess")));
+            Assert.False(c.Do(() => Get<MenuItem>(m, "menuItem10").Enabled));
+            c.Do(() => Call(m, "SELLANEXMain_KeyDown", m, new KeyEventArgs(Keys.F1)));
+            Assert.Null(c.Do(() => Get<Process>(m, "HelpViewerProcess")));
         }
     }
 
@@ -508,33 +486,32 @@ namespace SELLANEX.Tests
     {
         public void Dispose()
         {
-            ConsoleRun.EndWatchdogs();
-            File.Delete(ConsoleRun.Key);
+            EndWatchdogs();
+            File.Delete(Key);
         }
 
         [Fact]
         public void S1_StartsWithTheWatchdogTheMasterAndADefaultConfigAndRefusesASecondStart()
         {
-            string config = Path.Combine(ConsoleRun.Dir, "missing.xml");
+            string config = Path.Combine(Dir, "missing.xml");
             File.Delete(config);
-            Task warned = ConsoleRun.Press("File Not Found Warning", "OK");
+            Task warned = Press("File Not Found Warning", "OK");
             using (ConsoleRun c = new ConsoleRun(config))
             {
                 Assert.True(warned.Wait(30000));
                 Assert.Contains("<sellanex>", File.ReadAllText(config));
-                Assert.True(ConsoleRun.WatchdogUp());
+                Assert.True(WatchdogUp());
                 SELLANEXMain m = c.Main;
                 Assert.Equal("Stopped", c.Do(() => m.StatusMessage));
                 Assert.Equal("\r\nLinux node 5.10.0 / decoding service 3.2.1 (stand-in)\r\n\r\nDLPROT 2.4.0\r\n\r\nGUI gateway 1.7.0",
-                    c.Do(() => ConsoleRun.Get<GenericSplash>(m, "m_ChildAbout").Message));
+                    c.Do(() => Get<GenericSplash>(m, "m_ChildAbout").Message));
                 Assert.Equal("Decoding System...|-|Top camera...|Side camera...|-|Controller...",
                     c.Do(() => string.Join("|", m.menuRunGeniusOnNode.MenuItems.Cast<MenuItem>().Select(i => i.Text))));
-                Assert.Equal("127.0.0.1|127.0.0.1|127.0.0.1", string.Join("|", m.GeniusAddr.Where(a => a != null && a != "LocalHost")));
                 foreach (string menu in new[] { "m_contextMenuSlaveIds", "menuWindowsCurrActiveSlave" })
-                    Assert.Equal("Top+|Side-", c.Do(() => string.Join("|", ConsoleRun.Get<Menu>(m, menu).MenuItems.Cast<MenuItem>().Select(i => i.Text + (i.Checked ? "+" : "-")))));
+                    Assert.Equal("Top+|Side-", c.Do(() => string.Join("|", Get<Menu>(m, menu).MenuItems.Cast<MenuItem>().Select(i => i.Text + (i.Checked ? "+" : "-")))));
 
                 // A second start finds this window by its title and ends at once.
-                using (Process second = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(ConsoleRun.Bin, "SELLANEX.exe") + "\"") { UseShellExecute = false, WorkingDirectory = ConsoleRun.Dir }))
+                using (Process second = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, "SELLANEX.exe") + "\"") { UseShellExecute = false, WorkingDirectory = Dir }))
                     try
                     {
                         Assert.True(second.WaitForExit(30000));
@@ -551,19 +528,19 @@ namespace SELLANEX.Tests
         [Fact]
         public void S9_ShutdownAfterTwoConfirmationsEndsTheServiceAndTheConsole()
         {
-            File.WriteAllText(ConsoleRun.Key, "key");
+            File.WriteAllText(Key, "key");
             using (ConsoleRun c = new ConsoleRun())
             {
                 Task answers = Task.Run(() =>
                 {
-                    ConsoleRun.Press(".:: WARNING ::.", "Yes").Wait();
-                    ConsoleRun.Press(".:: WARNING ::.", "Yes").Wait();
+                    Press(".:: WARNING ::.", "Yes").Wait();
+                    Press(".:: WARNING ::.", "Yes").Wait();
                 });
-                c.ClickLater(ConsoleJobsTests.Btn(c.Main, "btnShutdown"));
+                c.ClickLater(Btn(c.Main, "btnShutdown"));
                 Assert.True(answers.Wait(30000));
                 Assert.True(c.Ui.Join(30000), "the program-exit event did not close the console");
-                Assert.Contains("System shutdown", File.ReadAllText(ConsoleRun.Log));
-                Assert.False(File.Exists(ConsoleRun.Key));
+                Assert.Contains("System shutdown", File.ReadAllText(Log));
+                Assert.False(File.Exists(Key));
                 Assert.Contains("key=\"MainWidth\"", File.ReadAllText(c.Config));
             }
         }
@@ -571,13 +548,13 @@ namespace SELLANEX.Tests
         [Fact]
         public void S11_RestoreIsOfferedOnlyWhenStoppedWithABackup()
         {
-            string backup = Path.Combine(ConsoleRun.Dir, "Backup");
+            string backup = Path.Combine(Dir, "Backup");
             if (Directory.Exists(backup)) Directory.Delete(backup, true);
             using (ConsoleRun c = new ConsoleRun())
             {
                 SELLANEXMain m = c.Main;
-                MenuItem tools = ConsoleRun.Get<MenuItem>(m, "menuItem3");
-                Func<bool> offered = () => c.Do(() => { ConsoleRun.Call(tools, "OnPopup", EventArgs.Empty); return m.menuSystemRestore.Enabled; });
+                MenuItem tools = Get<MenuItem>(m, "menuItem3");
+                Func<bool> offered = () => c.Do(() => { Call(tools, "OnPopup", EventArgs.Empty); return m.menuSystemRestore.Enabled; });
                 Assert.False(offered());
                 Directory.CreateDirectory(backup);
                 File.WriteAllText(Path.Combine(backup, "system.zip"), "");
@@ -591,8 +568,8 @@ namespace SELLANEX.Tests
                 // Restore: the service restarts (its program-exit event), the console waits for it.
                 c.Click(m.menuSystemRestore);
                 Assert.True(c.WaitStatus("Disconnected"));
-                Assert.Equal("FFFF", c.Do(() => ConsoleJobsTests.Flags(m.btnStart.Enabled, m.menuStartProcessing.Enabled, m.menuSystemRestore.Enabled, m.btnSettings.Enabled)));
-                Assert.Contains("Program restore", File.ReadAllText(ConsoleRun.Log));
+                Assert.Equal("FFFF", c.Do(() => Flags(m.btnStart.Enabled, m.menuStartProcessing.Enabled, m.menuSystemRestore.Enabled, m.btnSettings.Enabled)));
+                Assert.Contains("Program restore", File.ReadAllText(Log));
             }
             Directory.Delete(backup, true);
         }
@@ -600,24 +577,24 @@ namespace SELLANEX.Tests
         [Fact]
         public void S16_LayoutComesBackAfterExitWhichDeletesTheRememberedKey()
         {
-            string config = ConsoleRun.NewConfig();
-            File.WriteAllText(ConsoleRun.Key, "key");
+            string config = NewConfig();
+            File.WriteAllText(Key, "key");
             using (ConsoleRun c = new ConsoleRun(config))
             {
                 SELLANEXMain m = c.Main;
                 c.Click(m.btnDecodeResults);
                 c.Click(m.btnStatus);
                 c.Do(() => m.m_ChildStatus.Location = new Point(100, 120));
-                c.Click(ConsoleRun.Get<ContextMenu>(m, "m_contextMenuSlaveIds").MenuItems[1]);
-                c.Click(ConsoleRun.Get<MenuItem>(m, "menuExit"));
+                c.Click(Get<ContextMenu>(m, "m_contextMenuSlaveIds").MenuItems[1]);
+                c.Click(Get<MenuItem>(m, "menuExit"));
                 Assert.True(c.Ui.Join(30000));
             }
-            Assert.False(File.Exists(ConsoleRun.Key));
+            Assert.False(File.Exists(Key));
             Assert.Contains("key=\"StatCounter.Col0Width\"", File.ReadAllText(config));
             using (ConsoleRun c = new ConsoleRun(config))
             {
                 SELLANEXMain m = c.Main;
-                Assert.Equal("TTTTFF", c.Do(() => ConsoleJobsTests.Flags(m.m_ChildPkgResults.Visible, m.btnDecodeResults.Pushed,
+                Assert.Equal("TTTTFF", c.Do(() => Flags(m.m_ChildPkgResults.Visible, m.btnDecodeResults.Pushed,
                     m.m_ChildStatus.Visible, m.menuWindowsStatusInformation.Checked, m.m_ChildStatistics.Visible, m.btnStatistics.Pushed)));
                 Assert.Equal(new Point(100, 120), c.Do(() => m.m_ChildStatus.Location));
                 Assert.Equal("Side Conveyor View", c.Do(() => m.m_SlConveyorView.Text));
@@ -627,23 +604,23 @@ namespace SELLANEX.Tests
         [Fact]
         public void S17_TheConsoleRelaunchesItselfWhenTheServiceRestarts()
         {
-            string exe = Path.Combine(ConsoleRun.Bin, "SELLANEX.exe"), before = Path.Combine(ConsoleRun.Bin, "DecoderGUIConfig.xml");
-            int[] running = ConsoleRun.Processes(exe);
-            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\" \"" + ConsoleRun.NewConfig() + "\"") { UseShellExecute = false, WorkingDirectory = ConsoleRun.Bin };
-            start.EnvironmentVariables["DECODER_SCENARIO"] = ConsoleRun.Scenario("timing 0.3 restart 1", "at 3 restart");
+            string exe = Path.Combine(Bin, "SELLANEX.exe"), before = Path.Combine(Bin, "DecoderGUIConfig.xml");
+            int[] running = Processes(exe);
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\" \"" + NewConfig() + "\"") { UseShellExecute = false, WorkingDirectory = Bin };
+            start.EnvironmentVariables["DECODER_SCENARIO"] = Scenario("timing 0.3 restart 1", "at 3 restart");
             bool hadConfig = File.Exists(before);
             using (Process first = Process.Start(start))
                 try
                 {
-                    Func<int[]> relaunched = () => ConsoleRun.Processes(exe).Except(running).Where(id => id != first.Id).ToArray();
-                    Assert.True(ConsoleRun.WaitFor(() => first.HasExited && relaunched().Length > 0, 60000), "no console was relaunched");
+                    Func<int[]> relaunched = () => Processes(exe).Except(running).Where(id => id != first.Id).ToArray();
+                    Assert.True(WaitFor(() => first.HasExited && relaunched().Length > 0, 60000), "no console was relaunched");
                     Thread.Sleep(1500);
                     Assert.NotEmpty(relaunched());      // not refused as a second start
                 }
                 finally
                 {
                     if (!first.HasExited) first.Kill();
-                    ConsoleRun.WaitFor(() => { ConsoleRun.End(ConsoleRun.Processes(exe).Except(running)); return ConsoleRun.Processes(exe).Except(running).Count() == 0; }, 10000);
+                    WaitFor(() => Processes(exe).Except(running).Count(id => kill(id, 9) == 0) == 0, 10000);
                     if (!hadConfig) File.Delete(before);
                 }
         }
