@@ -108,6 +108,9 @@ namespace AutoPacktrackCalibration
         #region device messages
         private void ResponseCallback()
         {
+            // A reply that arrives after the session ended (the OK to Cancel) has nobody to read it.
+            if (m_CfgSrv == null)
+                return;
             SapProtocolClass.RespType RespToken = SapProtocolClass.RespType.UNK;
             string sResp = enc.GetString((byte[])m_CfgSrv.DLProtocol.Receive(m_hConnection));
             string sPars = commMngr.GetSetupRespType(ref RespToken, sResp);
