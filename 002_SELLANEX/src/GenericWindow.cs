@@ -151,9 +151,10 @@ namespace SELLANEX
 
         private void AbortBtn_Click(object sender, System.EventArgs e)
         {
-            // The window is hidden, not closed, so it can be shown again.
+            // A modal window is hidden by Close, not disposed, so it can be shown again. Close, not
+            // Hide: under Mono a Hide ends ShowDialog without enabling again the windows it disabled.
             m_GUI.StopProcessing();
-            this.Hide();
+            this.Close();
         }   /*
 		 * Method by the GUI Display class to force closure of the popup
 		 * dialog

@@ -526,6 +526,29 @@ namespace SELLANEX.Tests
         }
 
         [Fact]
+        public void S3_AbortOfAnAcquisitionLeavesTheConsoleUsable()
+        {
+            using (ConsoleRun c = new ConsoleRun(null, Scenario("timing 0.3 acquire 30")))
+            {
+                SELLANEXMain m = c.Main;
+                c.Click(m.btnStatus);
+                c.ClickLater(m.menuAcquireFrame);
+                GenericWindow abort = (GenericWindow)FindForm(f => f.Text == "AcquiringFrame Abort", 10000);
+                Assert.NotNull(abort);
+                Assert.True(c.WaitStatus("Acquiring image"));
+                abort.BeginInvoke((Action)(() => Get<Button>(abort, "m_AbortBtn").PerformClick()));
+                Assert.True(c.WaitStatus("Stopped"));
+                Assert.True(WaitFor(() => c.Do(() => m.acquiringFrameAbort == null)));
+                ToolBar bar = Get<ToolBar>(m, "m_toolBar");
+                Assert.Equal("TTT", c.Do(() => Flags(m.Enabled, m.m_ChildStatus.Enabled, bar.Enabled)));
+                c.Click(m.menuStartProcessing);
+                Assert.True(c.WaitStatus("Processing"));
+                c.Click(Get<MenuItem>(m, "menuExit"));
+                Assert.True(c.Ui.Join(30000), "Exit did not close the console");
+            }
+        }
+
+        [Fact]
         public void S9_ShutdownAfterTwoConfirmationsEndsTheServiceAndTheConsole()
         {
             File.WriteAllText(Key, "key");
