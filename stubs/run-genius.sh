@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
-# Starts the Genius stand-in (stubs/Genius, Genius.exe) with its add-ons (005 NVSSetup, and 001
-# when it builds) against the device stand-in (stubs/Device) on 127.0.0.1.
+# Starts the Genius stand-in (stubs/Genius, Genius.exe) with its add-ons (005 NVSSetup and 001
+# AutoPacktrack calibration) against the device stand-in (stubs/Device) on 127.0.0.1.
 # Usage: stubs/run-genius.sh [-s SCRIPT] [-p PORT] [Genius.exe arguments...]
 #   SCRIPT  device script (default: all of stubs/Device/scripts/*.txt joined into one)
 #   PORT    device port (default 51237, the cameras' Genius port)
@@ -21,8 +21,7 @@ logdir="${LOGDIR:-/tmp/genius-run}"
 mkdir -p "$logdir"
 if [ -z "${NO_BUILD:-}" ]; then
   for p in 005_NVSSetup/NVSSetup.csproj 001_AutoPacktrackCalibration/AutoPacktrackCalibration.csproj stubs/Device/Device.csproj stubs/Genius/GeniusHost.csproj; do
-    [ -f "$root/$p" ] || continue
-    dotnet build "$root/$p" -nologo -v q >"$logdir/build.log" 2>&1 || { echo "build of $p failed (see $logdir/build.log)"; [ "$p" = 001_AutoPacktrackCalibration/AutoPacktrackCalibration.csproj ] || exit 1; }
+    dotnet build "$root/$p" -nologo -v q >"$logdir/build.log" 2>&1 || { echo "build of $p failed (see $logdir/build.log)"; exit 1; }
   done
 fi
 if [ -z "$script" ]; then

@@ -48,7 +48,7 @@
 //   statistics-log <file>          a line per short interval; ResetStatisticsLog empties it
 //   log <file>                     LogWrite and the service's own lines (default
 //                                  DecoderService.log); ResetLog empties it
-//   backup-path <folder>           GetBackupPath (default Backup); a backup is available when
+//   backup-path <folder>           GetBackupPath (default Backup), which makes it; a backup is available when
 //                                  it holds a .zip file
 //   key-folder <folder>            the removable key; none or missing: BackupToKey error 4
 //   config-file <file>             what BackupConfigurationFileToKey copies to the key
@@ -332,6 +332,7 @@ namespace DecoderServiceLib
 
 		public virtual void GetBackupPath(out string bstrBackupPath)
 		{
+			Directory.CreateDirectory(m_Sc.BackupPath);
 			bstrBackupPath = m_Sc.BackupPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 		}
 

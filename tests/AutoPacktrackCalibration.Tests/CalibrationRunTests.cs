@@ -45,10 +45,15 @@ namespace AutoPacktrackCalibration.Tests
             hosted.Monitor = new GeniusHost.Monitor(host, hosted);
             addOn.CurrentClusterIndex = 0;
             addOn.CurrentDeviceIndex = 0;
-            addOn.Argument = "1,0,35,20,1200,2,0";
             addOn.Register(hosted.Monitor);
             addOn.Dock = DockStyle.Fill;
             container.Controls.Add(addOn);
+        }
+
+        private void Start(string argument)
+        {
+            AddOnControl addOn = (AddOnControl)hosted.AddOn;
+            addOn.Argument = argument;
             addOn.Activate();
         }
 
@@ -100,6 +105,7 @@ namespace AutoPacktrackCalibration.Tests
         [Fact]
         public void CalibrationRunsThroughEachStepToCancel()
         {
+            Start("1,0,35,20,1200,2,0");
             Until(() => Form != null && Form.Visible && Roll.Contains("Step 1 of 4") && Received("GetCurrStep") == 1);
             Assert.Equal(1, Received("StartProc,Calibration,1,0,35,20,1200,2,0"));
             Assert.Contains("photocell distance 1200mm", Roll);
@@ -132,6 +138,7 @@ namespace AutoPacktrackCalibration.Tests
         [Fact]
         public void StopMidwayThenClosingTheFormEndsTheSession()
         {
+            Start("1,0,35,20,1200,2,0");
             Until(() => Form != null && Form.Visible && Roll.Contains("Step 1 of 4"));
             Next("Step 2 of 4");
             ((Button)Find("Button41")).PerformClick();
@@ -144,6 +151,17 @@ namespace AutoPacktrackCalibration.Tests
             Until(() => hosted.Closed && deviceLog.ToString().Contains("closed"));
             Assert.True(form.IsDisposed);
             Assert.Equal(1, Received("Cancel"));
+        }
+
+        [Fact]
+        public void AnArgumentThatIsNotSevenIntegersStartsNothing()
+        {
+            StringWriter log = new StringWriter();
+            host.Log += log.WriteLine;
+            Start("1,0,35,20,99999999999,2,0");
+            Until(() => log.ToString().Contains("Calibration not started: the argument must hold seven integers"));
+            Assert.DoesNotContain("StartProc", deviceLog.ToString());
+            Assert.DoesNotContain("protocol error", log.ToString());
         }
     }
 }

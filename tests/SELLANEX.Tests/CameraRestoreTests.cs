@@ -13,6 +13,7 @@ namespace SELLANEX.Tests
             GeniusStandIns s = new GeniusStandIns("slave Top 127.0.0.1 A03D12345\nslave Side localhost A03D99999\n");
             string device = s.DeviceFile("localhost", 51237);
             File.WriteAllText(device, "configuration of the old Side camera");
+            Directory.CreateDirectory(s.Backup);
             Assert.True(new Genius.ScriptObjectClass { HostAddress = "localhost", IPPort = 51237 }.Backup(Path.Combine(s.Backup, "Side camera backup.zip")));
             File.WriteAllText(device, "factory configuration");
             GeniusStandIns.Store("Camera0.SerialNumber", "A03D12345");

@@ -26,7 +26,6 @@ namespace SELLANEX.Tests
             Key = Path.Combine(Dir, "key");
             Log = Path.Combine(Dir, "service.log");
             Directory.CreateDirectory(Devices);
-            Directory.CreateDirectory(Backup);
             Directory.CreateDirectory(Key);
             string file = Path.Combine(Dir, "scenario.txt");
             File.WriteAllText(file, scenario + "\nbackup-path " + Backup + "\nkey-folder " + Key + "\nlog " + Log + "\n");

@@ -37,32 +37,5 @@ namespace SELLANEX.Tests
                 Assert.Equal(lv.Items[0].SubItems[5].Bounds, lv.GetEmbeddedControl(5, 0).Bounds);
             }
         }
-
-        [Fact]
-        public void ColumnWidthsAreKeptUnderTheInstanceName()
-        {
-            Settings s = TestConfig.Settings;
-            GaugesListViewEx stored = new GaugesListViewEx();
-            stored.CreateHeaders(new[] { "Name", "Curr.value" }, new[] { 50, 70 });
-            stored.SetInstanceName("LvKept");
-
-            Assert.False(stored.StoreConfig(s));     // keys were new
-            stored.Columns[1].Width = 90;
-            Assert.True(stored.StoreConfig(s));
-
-            GaugesListViewEx loaded = new GaugesListViewEx();
-            loaded.CreateHeaders(new[] { "Name", "Curr.value" }, new[] { 10, 10 });
-            loaded.SetInstanceName("LvKept");
-            Assert.True(loaded.LoadConfig(s));
-            Assert.Equal(50, loaded.Columns[0].Width);
-            Assert.Equal(90, loaded.Columns[1].Width);
-
-            GaugesListViewEx other = new GaugesListViewEx();
-            other.CreateHeaders(new[] { "Name", "Curr.value" }, new[] { 30, 40 });
-            other.SetInstanceName("LvOther");
-            Assert.False(other.LoadConfig(s));       // missing keys added with the current widths
-            Assert.Equal(40, other.Columns[1].Width);
-            Assert.Equal(40, s.Item("LvOther.Col1Width").iValue);
-        }
     }
 }

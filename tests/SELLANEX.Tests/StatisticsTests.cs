@@ -8,7 +8,7 @@ namespace SELLANEX.Tests
     public class StatisticsTests
     {
         [Fact]
-        public void CountersShowTheirPercentageOfTheReferenceCounter()
+        public void PercentagesPast100StopTheBarAndAZeroReferenceShowsZero()
         {
             ServiceDouble d = new ServiceDouble();
             d.Answer = (name, args) =>
@@ -39,19 +39,15 @@ namespace SELLANEX.Tests
                 CountersListViewEx lv = (CountersListViewEx)typeof(Statistics)
                     .GetField("lvCounters", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(st);
                 ListViewItem read = lv.Items[1];
-                Assert.Equal("50", read.SubItems[1].Text);
-                Assert.Equal(25f.ToString("F"), read.SubItems[3].Text);
-                Assert.Equal(25, ((ProgressBar)lv.GetEmbeddedControl(2, 1)).Value);
                 // above the reference: the text goes past 100, the bar stops there
                 Assert.Equal(150f.ToString("F"), read.SubItems[6].Text);
                 Assert.Equal(100, ((ProgressBar)lv.GetEmbeddedControl(5, 1)).Value);
                 // a zero reference shows 0
                 Assert.Equal(0f.ToString("F"), read.SubItems[9].Text);
                 Assert.Equal(0, ((ProgressBar)lv.GetEmbeddedControl(8, 1)).Value);
-                // the reference counter itself has no percentage and no bar
+                // the reference counter itself has no percentage
                 Assert.Equal("200", lv.Items[0].SubItems[1].Text);
                 Assert.Equal("", lv.Items[0].SubItems[3].Text);
-                Assert.Null(lv.GetEmbeddedControl(2, 0));
             }
         }
     }

@@ -73,7 +73,7 @@ namespace AutoPacktrackCalibration
                 if (v.Length != 7)
                     throw new FormatException();
             }
-            catch (FormatException)
+            catch (Exception exc) when (exc is FormatException || exc is OverflowException)
             {
                 TraceToHost("Calibration not started: the argument must hold seven integers", Argument);
                 return;
