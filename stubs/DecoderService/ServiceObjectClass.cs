@@ -48,8 +48,8 @@
 //   statistics-log <file>          a line per short interval; ResetStatisticsLog empties it
 //   log <file>                     LogWrite and the service's own lines (default
 //                                  DecoderService.log); ResetLog empties it
-//   backup-path <folder>           GetBackupPath (default Backup), which makes it; a backup is available when
-//                                  it holds a .zip file
+//   backup-path <folder>           GetBackupPath (default Backup), which makes it; a backup is
+//                                  available when it holds a .zip file
 //   key-folder <folder>            the removable key; none or missing: BackupToKey error 4
 //   config-file <file>             what BackupConfigurationFileToKey copies to the key
 //   backup-error <device> <code>   BackupToKey of that device fails with that error code
