@@ -154,6 +154,18 @@ namespace AutoPacktrackCalibration.Tests
         }
 
         [Fact]
+        public void AFormWithoutAnOwnerClosesOnCancel()
+        {
+            ProcessingForm form = new ProcessingForm(null, "Calibration");
+            form.Show();
+            LabelledButton cancel = (LabelledButton)FormUtils.GetControlFromCollection(form.Controls, "Button41");
+            cancel.Functionality = LabelledButton.BtnFunctionality.Cancel;
+            cancel.Enabled = true;
+            form.Close();
+            Assert.True(form.IsDisposed);
+        }
+
+        [Fact]
         public void AnArgumentThatIsNotSevenIntegersStartsNothing()
         {
             StringWriter log = new StringWriter();

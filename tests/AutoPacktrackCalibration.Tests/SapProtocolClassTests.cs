@@ -114,6 +114,11 @@ namespace AutoPacktrackCalibration.Tests
             Assert.Equal(FontStyle.Bold, st);
             Assert.Equal(Color.FromArgb(255, 128, 0), col);
 
+            // The bold tag is a hex letter, yet not a digit of the colour that follows it.
+            Assert.True(p.ParseStringBlock("S0(BFF8000)\"Belt speed\"", ref text, ref st, ref col));
+            Assert.Equal(FontStyle.Bold, st);
+            Assert.Equal(Color.FromArgb(255, 128, 0), col);
+
             Assert.True(p.ParseStringBlock("L(BI)1250", ref text, ref st, ref col));
             Assert.Equal("1250mm", text);
             Assert.Equal(FontStyle.Bold | FontStyle.Italic, st);
@@ -129,6 +134,7 @@ namespace AutoPacktrackCalibration.Tests
 
             Assert.False(p.ParseStringBlock("X(B)\"what\"", ref text, ref st, ref col));
             Assert.Equal("", text);
+            Assert.False(p.ParseStringBlock("L1250", ref text, ref st, ref col));   // no settings group
         }
     }
 }

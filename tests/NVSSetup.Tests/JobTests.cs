@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -43,6 +44,8 @@ namespace NVSSetup.Tests
                 r.Click("Button2");
                 r.Until(() => r.Proc<Button>("Button4").Text == "Exit");
                 Assert.Equal(100, r.Proc<ProgressBar>("ProcedureProgressBar").Value);
+                // The save's reply was awaited: no reply is still expected.
+                Assert.Equal(0, typeof(NVSAddOn.AddOnControl).GetField("iPendingEnables", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(r.AddOn));
 
                 r.Click("Button4");
                 r.Until(() => r.Host.Current == null, 20000);

@@ -112,6 +112,9 @@ namespace NVSSetup.Tests
         [InlineData("S0(I)\"a,b\"", "a,b", FontStyle.Italic, null)]
         [InlineData("S0(RGB(0000ff))\"x\"", "x", FontStyle.Regular, "0000ff")]
         [InlineData("S0(BRGB(fff))\"short colour\"", "short colour", FontStyle.Bold, null)]
+        [InlineData("S0(B)RGB(ff0000)\"two groups\"", "two groups", FontStyle.Bold, "ff0000")]
+        [InlineData("S0(BFF8000)\"bold colour\"", "bold colour", FontStyle.Bold, "ff8000")]
+        [InlineData("L(I)RGB(0000ff)812", "812mm", FontStyle.Italic, "0000ff")]
         [InlineData("L(B)812", "812mm", FontStyle.Bold, null)]
         [InlineData("G()41", "41°C", FontStyle.Regular, null)]
         [InlineData("D(IRGB(00ff00))7", "7", FontStyle.Italic, "00ff00")]
@@ -137,8 +140,8 @@ namespace NVSSetup.Tests
             Assert.False(protocol.ParseStringBlock("X()1", ref text, ref style, ref colour));
             Assert.Equal(string.Empty, text);
             Assert.False(protocol.ParseStringBlock("(B)x", ref text, ref style, ref colour));
-            Assert.Throws<ArgumentOutOfRangeException>(() => protocol.ParseStringBlock("S\"no settings\"", ref text, ref style, ref colour));
-            Assert.Throws<ArgumentOutOfRangeException>(() => protocol.ParseStringBlock("L812", ref text, ref style, ref colour));
+            Assert.False(protocol.ParseStringBlock("S\"no settings\"", ref text, ref style, ref colour));
+            Assert.False(protocol.ParseStringBlock("L812", ref text, ref style, ref colour));
             Assert.Throws<FormatException>(() => protocol.ParseStringBlock("Sxx()\"t\"", ref text, ref style, ref colour));
             Assert.Throws<IndexOutOfRangeException>(() => protocol.ParseStringBlock("", ref text, ref style, ref colour));
         }

@@ -204,7 +204,8 @@ namespace AutoPacktrackCalibration
         {
             if (Button41.Functionality == LabelledButton.BtnFunctionality.Cancel && Button41.Enabled)
             {
-                m_ICtlOwner.ProcessingFormClosing();
+                if (m_ICtlOwner != null)
+                    m_ICtlOwner.ProcessingFormClosing();
             }
             else
             {

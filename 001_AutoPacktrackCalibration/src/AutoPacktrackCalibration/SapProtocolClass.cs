@@ -214,14 +214,19 @@ namespace AutoPacktrackCalibration
                     return false;
             }
 
-            // The first "(...)" group holds the decoration tag and the colour; a missing
-            // parenthesis makes Substring throw.
+            // The first "(...)" group holds the decoration tag and the colour; without it the
+            // block is refused.
+            if (ixs < 0 || ixe < ixs)
+                return false;
             sDecs = sIn.Substring(ixs, ixe - ixs + 1);
             ix = extractStringBlockDecorationSettings(sDecs, ref Decs);
             if (ix == 0)
             {
                 ixs = sDecs.LastIndexOf('(');
                 ixe = sDecs.IndexOf(')');
+                // A bold tag is a hex letter too, so it is skipped: "(BFF8000)" is bold FF8000.
+                if (ixs == 0 && sDecs[1] == 'B')
+                    ixs++;
                 // The length ixe - ixs also includes the ')', which ExtractHexDigits drops later.
                 col = HexStringToColor(sDecs.Substring(ixs + 1, ixe - ixs));
                 return true;

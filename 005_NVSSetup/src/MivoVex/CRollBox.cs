@@ -55,10 +55,9 @@ namespace MivoVex
                 // saved as RTF.
                 if (info.Extension.ToLower().CompareTo(".txt") == 0)
                 {
-                    // FileMode.Append adds to an existing file instead of replacing it.
-                    // Encoding.ASCII writes each non-ASCII character as '?'.
-                    FileStream stream = new FileStream(info.FullName, FileMode.Append);
-                    StreamWriter sw = new StreamWriter(stream, System.Text.Encoding.ASCII);
+                    // An existing file is replaced, as the dialog has asked.
+                    FileStream stream = new FileStream(info.FullName, FileMode.Create);
+                    StreamWriter sw = new StreamWriter(stream, System.Text.Encoding.UTF8);
                     sw.AutoFlush = true;
                     sw.Write(System.Text.RegularExpressions.Regex.Replace(this.Text, @"((?<!\r)\n)|(\r(?!\n))", "\r\n"));
                     sw = null;
@@ -132,13 +131,6 @@ namespace MivoVex
         {
             this.InitializeComponent();
 
-            #region setup context menu
-            cms = new ContextMenuStrip();
-            cms.Items.Add("&Copy frame content to clipboard", null, new EventHandler(this.CopyToClipboard));
-            cms.Items.Add("-");
-            cms.Items.Add("&Save frame content to file...", null, new EventHandler(this.SaveToFile));
-            #endregion
-
             this.Font = new Font("Lucida Console", 8.25f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             // This first line break gives the RTF a paragraph mark before any trace. Trimming in
             // Trace starts cutting at that mark, so this empty first line always stays.
@@ -151,6 +143,12 @@ namespace MivoVex
         {
             // Requests below MAX_LINES are raised to it, so the cap is never under 500.
             iMaxLines = (MaxLines > MAX_LINES ? MaxLines : MAX_LINES);
+            #region setup context menu
+            cms = new ContextMenuStrip();
+            cms.Items.Add("&Copy frame content to clipboard", null, new EventHandler(this.CopyToClipboard));
+            cms.Items.Add("-");
+            cms.Items.Add("&Save frame content to file...", null, new EventHandler(this.SaveToFile));
+            #endregion
         }
 
         // Current Line accessor
@@ -181,8 +179,8 @@ namespace MivoVex
         // deletes about an eighth of the box.
         private void Trace(string s, FontStyle st, Color col)
         {
-            // Trimming runs only when the line count equals iMaxLines exactly.
-            if (this.Lines.Length == iMaxLines)
+            // Trimming runs once the line count reaches iMaxLines.
+            if (this.Lines.Length >= iMaxLines)
             {
                 int iHowMany;
                 int i = 0;

@@ -1299,13 +1299,13 @@ namespace NVSAddOn
 
         /// <summary>
         /// The finalizer runs Cleanup as a last resort in case the host never called RequestUnload
-        /// or the exit paths.
+        /// or the exit paths; it leaves the window handles and components to their own threads.
         /// </summary>
         ~AddOnControl()
         {
             this.Cleanup();
 
-            this.Dispose();
+            this.Dispose(false);
         }
         #endregion
 
@@ -1670,7 +1670,8 @@ namespace NVSAddOn
                         EnableProtocolTimer();
                     break;
                 case NVSSetup.LabelledButton.BtnFunctionality.Save:
-                    commMngr.ExecStep();
+                    if (commMngr.ExecStep() == 0)
+                        EnableProtocolTimer();
                     m_bGetConfigurationDataRequired = true;
                     break;
                 case NVSSetup.LabelledButton.BtnFunctionality.Skip:

@@ -145,7 +145,7 @@ namespace NVSSetup
 				// at 0.
 				d = 1.1 * MaxY;
 				if (d > m_graphControl.y1) { m_graphControl.y1 = d; }
-				d = 0.9 * MinY;
+				d = MinY - 0.1 * Math.Abs(MinY);
 				if (d < m_graphControl.y0) { m_graphControl.y0 = d; }
 				if (item.Length > m_graphControl.x1) { m_graphControl.x1 = item.Length; }
 				m_graphControl.Model.Items.Add(item);
@@ -173,6 +173,7 @@ namespace NVSSetup
 			Bitmap b = (Bitmap)NVSResouces.ResourceManager.GetObject("DLStarLogo");
 			b.SetResolution(gr.DpiX, gr.DpiY);
 			gr.DrawImageUnscaled(b, (rect.Width - b.Width) / 2, (rect.Height - b.Height) / 2);
+			b.Dispose();
 		}
 
 		private void PaintMaxiText(Graphics gr)
@@ -207,6 +208,8 @@ namespace NVSSetup
 
 				gr.DrawString(sMaxiBig, BigFStr, bWindowText, p);
 				gr.DrawString(sMaxiSmall, SmallFStr, SndWindowText, p2);
+				BigFStr.Dispose();
+				SmallFStr.Dispose();
 			}
 		}
 
@@ -335,7 +338,10 @@ namespace NVSSetup
 		{
 			//manual closing enabled only when pending on cancel operation
 			if (Button4.Functionality == LabelledButton.BtnFunctionality.Cancel && Button4.Enabled)
-				m_ICtlOwner.ProcessingFormClosing();
+			{
+				if (m_ICtlOwner != null)
+					m_ICtlOwner.ProcessingFormClosing();
+			}
 			else
 				e.Cancel = (e.CloseReason == CloseReason.UserClosing);
 		}

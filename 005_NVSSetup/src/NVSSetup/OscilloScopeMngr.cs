@@ -39,7 +39,7 @@ namespace NVSSetup
 		public int Period=0;
 		public int Exposure = 0;
 		public bool FirstActivation=true;
-		public string	ZoomFactor = "$ARRANGE";
+		public string	ZoomFactor = "$ARRANGE$";
       
       public enum AddOnShowMode
       {
@@ -225,7 +225,7 @@ namespace NVSSetup
 				LUTOverride		= "$RAMP$";
 				break;
 			case DLNVSOscilloscope.LUTOverrideEnum.csLUTImageLUTOverride:
-				LUTOverride		= "TRANSPARENT$";
+				LUTOverride		= "$TRANSPARENT$";
 				break;
 			}
 			LUTEntry			= theOscilloscope.LookUpTableEntry;

@@ -275,9 +275,10 @@ namespace NVSSetup
                   stringCode = int.Parse(sIn.Substring(1,matchprevparen-1)); 
 
                // The text runs from after the first quote to one character short of the end,
-               // dropping the closing quote; matchendparen keeps the first ')' for the settings.
+               // dropping the closing quote; the settings end just before that quote.
                int matchquote	= sIn.IndexOf('"');
                sJustText = sIn.Substring(matchquote+1,sIn.Length-(matchquote+1)-1);
+               matchendparen = matchquote-1;
                sJustText = toLocale(stringCode,sJustText);
                break;
             default:
@@ -289,6 +290,8 @@ namespace NVSSetup
          //search for closing parenthesis...
 
          //Can't assume is between ( )
+         if (matchprevparen == -1 || matchendparen < matchprevparen)
+            return false;
          fontSettings = sIn.Substring(matchprevparen,matchendparen-matchprevparen+1);
          // matchprevparen is reused here for the 0 / -1 result of the decoration check.
          matchprevparen = extractStringBlockDecorationSettings(fontSettings,ref Decs);
@@ -296,8 +299,11 @@ namespace NVSSetup
          if ( matchprevparen == 0)
          { 
             matchprevparen	= fontSettings.LastIndexOf('(');
-            matchendparen	= fontSettings.IndexOf(')');
-            // Takes from after the last '(' up to and including the first ')'; ExtractHexDigits
+            matchendparen	= fontSettings.LastIndexOf(')');
+            // A bold tag is a hex letter too, so it is skipped: "(BFF8000)" is bold FF8000.
+            if (matchprevparen == 0 && fontSettings[1] == 'B')
+               matchprevparen++;
+            // Takes from after the last '(' up to and including the last ')'; ExtractHexDigits
             // drops the ')' before the colour is parsed.
             col = HexStringToColor(fontSettings.Substring(matchprevparen+1,matchendparen-matchprevparen));
             return true;
