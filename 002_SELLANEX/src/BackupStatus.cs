@@ -136,6 +136,7 @@ namespace SELLANEX
 				{
 					components.Dispose();
 				}
+				m_WaitForm.Dispose();
 			}
 			base.Dispose(disposing);
 		}

@@ -70,7 +70,7 @@ namespace SELLANEX
                     }
                     catch (COMException ex)
                     {
-                        if (ex.ErrorCode == -2147417851)			// RPC_E_SERVERCALL_RETRYLATER
+                        if (ex.ErrorCode == -2147417846)			// RPC_E_SERVERCALL_RETRYLATER
                         {
                             if (num_retries > 3)
                             {

@@ -186,8 +186,10 @@ namespace SELLANEX
 								m_GUI.menuSystemBackup.Enabled = true;
 								// Restore is enabled only when the service reports a backup. This
 								// makes a COM call, and if that call fails the status is reset to
-								// Disconnected from inside this setter.
+								// Disconnected from inside this setter, whose controls then stay.
 								m_GUI.menuSystemRestore.Enabled = GetIsBackupAvailable();
+								if (sts != TServiceStatus.Idle)
+									break;
 								m_GUI.menuRunGeniusOnNode.Enabled = true;
 								m_GUI.btnSettings.Enabled = m_GUI.menuCustomize.Enabled = true;
 								m_GUI.menuCameraRestore.Enabled = true;

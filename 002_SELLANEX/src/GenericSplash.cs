@@ -70,6 +70,7 @@ namespace SELLANEX
 			{
 				if(components != null)
 					components.Dispose();
+				m_SplashBmp.Dispose();
 			}
 			base.Dispose( disposing );
 		}

@@ -97,6 +97,8 @@ namespace SELLANEX
 				{
 					components.Dispose();
 				}
+				warningPen.Dispose();
+				axesPen.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -163,7 +165,9 @@ namespace SELLANEX
                     }
                 }
                 axesPen.EndCap = LineCap.Custom;
-                axesPen.CustomEndCap = new AdjustableArrowCap(5, 3, false);
+                // The pen keeps its own copy of the cap.
+                using (AdjustableArrowCap arrow = new AdjustableArrowCap(5, 3, false))
+                    axesPen.CustomEndCap = arrow;
 
                 e.Graphics.DrawLine(axesPen, new Point(borderMargin, this.ClientRectangle.Height - borderMargin),
                     new Point(this.ClientRectangle.Width - borderMargin, this.ClientRectangle.Height - borderMargin));
@@ -178,7 +182,7 @@ namespace SELLANEX
             }
             finally
             {
-                if (gr != null) gr.Dispose();
+                // The paint Graphics belongs to the framework, which disposes it.
             }
         }
 

@@ -551,7 +551,7 @@ namespace SELLANEX
 			{
 				// The centre of the selection, in screen coordinates.
 				Point ptSelCenter = new Point(selectionRectangle.X + (selectionRectangle.Width / 2), selectionRectangle.Y + (selectionRectangle.Height / 2));
-				ZoomIn(uiFactor, PtDstToPtSrc(ptSelCenter));
+				ZoomIn(uiFactor, ptSelCenter);
 			}
 			else
 				ZoomIn(uiFactor, new Point(panel.Width / 2, panel.Height / 2));
@@ -1065,6 +1065,7 @@ namespace SELLANEX
 			{
 				Message = System.String.Format(sImageCopyErrorMsg, ex.Message, r.Width, r.Height);
 				newBMP.UnlockBits(bd);
+				newBMP.Dispose();
 				MessageBox.Show(Message);
 				return;
 			}
@@ -1074,11 +1075,12 @@ namespace SELLANEX
 				newBMP.Save(saveFileDialog1.FileName, imgFormat);
 				Message = "Done.";
 			}
-			catch(IOException e)
+			catch(SystemException e)
 			{
 				MessageBox.Show(e.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				Message = sImageWriteErrorMsg;
 			}
+			newBMP.Dispose();
 			// The cursor is restored only on this path; the earlier returns leave it as the wait
 			// cursor.
 			Cursor.Current = ptr;
@@ -1131,7 +1133,7 @@ namespace SELLANEX
 			// Caption shows the zoom as screen:source, for example 3:1 for Zoom=-2 and 1:4 for
 			// Zoom=3.
 			this.Text = System.String.Format(sCaptionMsg, (Zoom < 0 ? 1 - Zoom : 1), (Zoom >= 0 ? Zoom + 1 : 1));
-			Rectangle r = e.ClipRectangle;
+			Rectangle r = panel.ClientRectangle;
 			Brush backColorBrush = new SolidBrush(panel.BackColor);
 			// The bitmap is centred horizontally and top-aligned; only the uncovered margins are
 			// filled with the background.
@@ -1146,6 +1148,7 @@ namespace SELLANEX
 			e.Graphics.DrawImageUnscaled(m_Bmp, iHCenterX > 0 ? iHCenterX : 0, 0);
 			if (SelectionRectangleActive)
 				e.Graphics.DrawRectangle(SelectionPen, selectionRectangle);
+			backColorBrush.Dispose();
 		}
 
 		#region [Properties]

@@ -134,6 +134,7 @@ namespace SELLANEX
             if (modal)
             {
                 f.ShowDialog(owner);
+                f.Dispose();
             }
             else
             {

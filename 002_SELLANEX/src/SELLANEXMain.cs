@@ -1386,11 +1386,12 @@ namespace SELLANEX
 
 			// extract current version information 
 			int i;
-			// The first line of VersionInfo is taken before the try block. If VersionInfo contains
-			// no CRLF, IndexOf returns -1 and Substring throws outside the catch below.
-			string linuxInfo = svc.VersionInfo.Substring(0, svc.VersionInfo.IndexOf("\r\n"));
+			// The first line of VersionInfo; without a CRLF the catch below gives the fallback
+			// text.
+			string linuxInfo = "";
 			try
 			{
+				linuxInfo = svc.VersionInfo.Substring(0, svc.VersionInfo.IndexOf("\r\n"));
 				int firstBreak = svc.VersionInfo.IndexOf("\r\n");
 				int secondBreak = svc.VersionInfo.LastIndexOf("\r\n");
 
@@ -1434,12 +1435,13 @@ namespace SELLANEX
 			ScannerName = new string[m_iNumberOfScanners];
 			ScannerAddr = new string[m_iNumberOfScanners];
 
-			// An out-of-range stored slave id falls back to 0. With zero slaves, the later
-			// SlaveName[m_iActiveSlaveId] lookups would still fail.
+			// An out-of-range stored slave id falls back to 0. With zero slaves the slave windows
+			// name no slave.
 			if (m_iActiveSlaveId < 0 || m_iActiveSlaveId > m_iNumberOfSlaves - 1)
 				m_iActiveSlaveId = 0;
 			svc.GetSlavesInformation(SlaveName, SlaveAddr, ScannerName, ScannerAddr,
 				out ControllerName, out ControllerAddr);
+			string activeSlaveName = m_iNumberOfSlaves > 0 ? SlaveName[m_iActiveSlaveId] : "";
 
 			// ------ Build Run Genius on node menu entries ------
 
@@ -1549,21 +1551,21 @@ namespace SELLANEX
 			m_SlConveyorView = new View(this, m_Settings, "SlConveyor", CONV_VIEW_DUMMY_WIDTH, CONV_VIEW_DUMMY_HEIGHT);
 			m_SlConveyorView.MenuEntry = menuWindowsSlConveyorView;
 			m_SlConveyorView.ToolbarBtn = btnSlaveConveyor;
-			m_SlConveyorView.Text = string.Format("{0} Conveyor View", SlaveName[m_iActiveSlaveId]);
+			m_SlConveyorView.Text = string.Format("{0} Conveyor View", activeSlaveName);
 			m_SlConveyorView.Icon = m_Icons[(int)ProprietaryIcons.imageview];
 			m_SlConveyorView.LoadConfig(m_Settings);
 
 			m_SlSymbolView = new View(this, m_Settings, "SlSymbol", 350, 400);
 			m_SlSymbolView.MenuEntry = menuWindowsSlSymbolView;
 			m_SlSymbolView.ToolbarBtn = btnSlaveSymbol;
-			m_SlSymbolView.Text = string.Format("{0} Symbol View", SlaveName[m_iActiveSlaveId]);
+			m_SlSymbolView.Text = string.Format("{0} Symbol View", activeSlaveName);
 			m_SlSymbolView.Icon = m_Icons[(int)ProprietaryIcons.barcode];
 			m_SlSymbolView.LoadConfig(m_Settings);
          
 			m_SlFrameResults = new Terminal(this, m_Settings, "SlFrames");
 			m_SlFrameResults.MenuEntry = menuWindowsSlFrameResults;
 			m_SlFrameResults.ToolbarBtn = btnSlaveResults;
-			m_SlFrameResults.Text = string.Format("{0} Frame Results", SlaveName[m_iActiveSlaveId]);
+			m_SlFrameResults.Text = string.Format("{0} Frame Results", activeSlaveName);
 			m_SlFrameResults.Icon = m_Icons[(int)ProprietaryIcons.eye];
 			m_SlFrameResults.LoadConfig(m_Settings);
 
@@ -1803,16 +1805,20 @@ namespace SELLANEX
             try
 			{
 				// Only the first line of the authentication file is used as the key. If the file
-				// is missing, key1 stays null and the user is prompted. Any other read error
+				// is missing or empty, key1 stays null and the user is prompted. Any other read error
 				// aborts quietly.
 				SR = new StreamReader(GENIUS_AUTHENTICATION_FILE);
-				key1 = String.Copy(SR.ReadLine());
-				SR.Close();
+				key1 = SR.ReadLine();
 			} 
 			catch(System.IO.FileNotFoundException){}
 			catch (System.Exception) 
 			{
 				return;
+			}
+			finally
+			{
+				if (SR != null)
+					SR.Close();
 			}
 
 			if (key1 == null)
@@ -1859,6 +1865,7 @@ namespace SELLANEX
 				// LocalServer32 key. A missing key gives a null key and lands in the catch.
 				key = Registry.ClassesRoot.OpenSubKey(@"CLSID\{C07788CA-5A27-4062-8305-06C085074348}\LocalServer32");
 				GeniusPath = (string) key.GetValue("");
+				key.Close();
 			}
 			catch (Exception)
 			{
@@ -2099,9 +2106,15 @@ namespace SELLANEX
 			if (HelpViewerProcess != null)
 			{
 				// CloseMainWindow is followed at once by Kill, so the viewer gets no time to close
-				// gracefully.
-				HelpViewerProcess.CloseMainWindow();
-				HelpViewerProcess.Kill();
+				// gracefully. A viewer that has gone, or never started, has nothing to close.
+				try
+				{
+					HelpViewerProcess.CloseMainWindow();
+					HelpViewerProcess.Kill();
+				}
+				catch (InvalidOperationException)
+				{
+				}
 				HelpViewerProcess = null;
 			}
 

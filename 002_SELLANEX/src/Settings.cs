@@ -29,10 +29,14 @@ namespace SELLANEX
 				return mstrKey;
 			}
 			// UpdateParent runs before the key is replaced, so the store finds the node under the
-			// old key and writes the current value there. The key in the XML is not renamed.
+			// old key and writes the current value there; the key in the XML is then renamed.
 			set
 			{
 				UpdateParent();
+				if (mParent != null)
+				{
+					mParent.RenameKey(mstrKey, value);
+				}
 				mstrKey = value;
 			}
 		}
@@ -151,11 +155,11 @@ namespace SELLANEX
 		/// <summary>
 		/// Constant to find the location where we are modifying data.
 		/// </summary>
-		private const string XPATH_KEY_ADD = "//param";
+		private const string XPATH_KEY_ADD = "param";
 		/// <summary>
 		/// Constant to find the location where we are modifying data.
 		/// </summary>
-		private const string XPATH_KEY_ADD_KEY = "//param[@key='{0}']";
+		private const string XPATH_KEY_ADD_KEY = "param[@key='{0}']";
 
 		/// <summary>
 		/// Variable for the elemnt we are going to work with.
@@ -354,7 +358,7 @@ namespace SELLANEX
 			XmlNode item;
 			string pathFormat = XPATH_KEY_ADD_KEY;
 			// The key goes inside a single-quoted XPath literal, so a key containing ' gives an
-			// invalid expression. The leading // searches the whole document, not only below xAS.
+			// invalid expression. Only the settings element's own params are searched.
 			item = xAS.SelectSingleNode(string.Format(pathFormat, Key));
 			if (item == null)
 			{
@@ -448,6 +452,20 @@ namespace SELLANEX
 			item.Attributes.Item(1).Value = newSetting.Value;
 
 			// With AutoSave on, Dirty is false again once Save below returns.
+			mblnDirty = true;
+			if (AutoSave)
+			{
+				Save();
+			}
+		}
+
+		/// <summary>
+		/// Gives the stored setting OldKey the key NewKey.
+		/// </summary>
+		internal void RenameKey(string OldKey, string NewKey)
+		{
+			XmlNode item = xAS.SelectSingleNode(string.Format(XPATH_KEY_ADD_KEY, OldKey));
+			item.Attributes.Item(0).Value = NewKey;
 			mblnDirty = true;
 			if (AutoSave)
 			{

@@ -267,6 +267,7 @@ namespace SELLANEX
 			{
 				m_BkgImgFileName.Text = openFileDialog.FileName;
 			}
+			openFileDialog.Dispose();
 		}
 
 		/// <summary>

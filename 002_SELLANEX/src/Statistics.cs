@@ -297,6 +297,7 @@ namespace SELLANEX
 
 			if (!base.StoreConfig(s))
 				IsConfiguredFile = false;
+			BackColor = SystemColors.Control;
 
 			return IsConfiguredFile;
 		}

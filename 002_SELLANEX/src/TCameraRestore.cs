@@ -174,7 +174,7 @@ namespace SELLANEX
 					{
 						// For this COM error, one retry is made after a one second pause; if the
 						// retry fails too, the procedure stops.
-						if(Excep.ErrorCode == unchecked((int)0x80010105))
+						if(Excep.ErrorCode == unchecked((int)0x8001010A))	// RPC_E_SERVERCALL_RETRYLATER
 						{
 							System.Threading.Thread.Sleep(1000);
 							try
@@ -297,7 +297,8 @@ namespace SELLANEX
 							MessageBox.Show(Description, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 							m_svc.LogWrite("GUI", Description, Description.Length);
 						}
-						
+						// Dropped, so the next restore creates it again and rereads the path.
+						m_GeniusScriptObj = null;
 						m_CameraRestoreRunning = false;
 						m_svc.ConfigureProgramReset(true);
 						if(ResetNeeded>0) 
@@ -322,9 +323,9 @@ namespace SELLANEX
 				m_Thread = new Thread(new ThreadStart(CameraRestoreThreadProc));
 				m_Thread.Start();
 				// Polls instead of calling Join so the UI thread keeps pumping messages while
-				// Replace runs; m_GeniusResult stays 0 until the worker finishes, then becomes 1
-				// (failed) or 2 (succeeded).
-				while((m_GeniusResult == 0) && (m_Thread.ThreadState==System.Threading.ThreadState.Running)) 
+				// Replace runs, even while it waits on the network; m_GeniusResult stays 0 until the
+				// worker finishes, then becomes 1 (failed) or 2 (succeeded).
+				while((m_GeniusResult == 0) && m_Thread.IsAlive) 
 				{
 					System.Windows.Forms.Application.DoEvents();
 					System.Threading.Thread.Sleep(100);

@@ -137,10 +137,9 @@ namespace SELLANEX
 			try { s1 = s.Item(m_InstName+".Left"); }
 			catch (System.ArgumentOutOfRangeException)
 			{
-				// CenterToScreen moves the form, but the stored default is m_iLeft, which is still
-				// 0 from the constructor, not the centred position.
+				// The stored default is the centred position.
 				CenterToScreen();
-				s.Add(m_InstName+".Left", m_iLeft);
+				s.Add(m_InstName+".Left", Left);
 				s1 = s.Item(m_InstName+".Left");
 				IsConfiguredFile = false;
 			}
@@ -152,7 +151,7 @@ namespace SELLANEX
 			catch (System.ArgumentOutOfRangeException)
 			{
 				CenterToScreen();
-				s.Add(m_InstName+".Top", m_iTop);
+				s.Add(m_InstName+".Top", Top);
 				s1 = s.Item(m_InstName+".Top");
 				IsConfiguredFile = false;
 			}

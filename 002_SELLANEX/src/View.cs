@@ -71,7 +71,10 @@ namespace SELLANEX
 				}
 				redPen.Dispose();
 				greenPen.Dispose();
+				bluePen.Dispose();
 				blueBrush.Dispose();
+				if(bmpImage != null)
+					bmpImage.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -148,7 +151,7 @@ namespace SELLANEX
 				s.Add(m_InstName+".XScrollPos",Math.Abs(m_iXScrollPos));
 				bReturn=false;
 			}
-			bReturn=base.StoreConfig(s);
+			bReturn=base.StoreConfig(s) && bReturn;
 			return bReturn;
 		}
 		#endregion
@@ -245,9 +248,8 @@ namespace SELLANEX
 
 		public void SetImage(Bitmap img)
 		{
-			// This locks on the current bitmap object, which is then replaced, so the next call
-			// locks on a different object.
-			lock(bmpImage)
+			// The view itself is locked: the bitmap may be null, and it is replaced here.
+			lock(this)
 			{
 				bmpImage = img;
 				MakeGrayScale(this);
@@ -311,6 +313,8 @@ namespace SELLANEX
 		}
 		public void Clear()
 		{
+			if(this.bmpImage != null)
+				this.bmpImage.Dispose();
 			this.bmpImage = null;
 			this.m_ConvPositions = null;
 			panel1.Invalidate();
@@ -351,7 +355,8 @@ namespace SELLANEX
 			}
 			else
 			{
-				e.Graphics.FillRegion(blueBrush, new Region(ClientRectangle));
+				using(Region r = new Region(ClientRectangle))
+					e.Graphics.FillRegion(blueBrush, r);
 			}
 			// The layout of m_ConvPositions is eight fixed values (column and row trigger limits,
 			// scan edges, conveyor edges), then x,y marker pairs ending at a negative x. An array

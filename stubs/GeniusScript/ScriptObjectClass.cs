@@ -4,16 +4,31 @@
 //   folder   the environment variable GENIUS_DEVICES, else "devices" beside this assembly;
 //   device   the file "<HostAddress>_<IPPort>.cfg" in that folder; a device without its file
 //            can't be reached;
-//   archive  a zip file holding that configuration as its one entry "configuration.cfg".
+//   archive  a zip file holding that configuration as its one entry "configuration.cfg";
+//   busy     GENIUS_BUSY: how many creations are still refused with RPC_E_SERVERCALL_RETRYLATER,
+//            as while Genius serves another client; each refusal lowers it (default 0);
+//   latency  GENIUS_REPLACE_SECONDS: how long Replace waits for the device (default 0).
 namespace Genius
 {
     using System;
     using System.IO;
     using System.IO.Compression;
+    using System.Runtime.InteropServices;
+    using System.Threading;
 
     public class ScriptObjectClass : _ScriptObject, ScriptObject
     {
         private const string ArchiveEntry = "configuration.cfg";
+
+        public ScriptObjectClass()
+        {
+            int busy;
+            if (int.TryParse(Environment.GetEnvironmentVariable("GENIUS_BUSY"), out busy) && busy > 0)
+            {
+                Environment.SetEnvironmentVariable("GENIUS_BUSY", (busy - 1).ToString());
+                throw new COMException("Genius is busy", unchecked((int)0x8001010A));
+            }
+        }
 
         public virtual bool MaskErrors { get; set; }
         public virtual DLPROTLib.__MIDL___MIDL_itf_DLProt_0000_0001 TransportType { get; set; }
@@ -72,6 +87,11 @@ namespace Genius
 
         public virtual bool Replace(string TargetFile)
         {
+            double seconds;
+            if (double.TryParse(Environment.GetEnvironmentVariable("GENIUS_REPLACE_SECONDS"), out seconds))
+            {
+                Thread.Sleep(TimeSpan.FromSeconds(seconds));
+            }
             string device = DeviceFile;
             if (!File.Exists(device))
             {

@@ -61,6 +61,7 @@ namespace SELLANEX.Tests
         {
             GeniusStandIns s = new GeniusStandIns(Slaves);
             Devices(s);
+            Environment.SetEnvironmentVariable("GENIUS_BUSY", "2");     // Genius is busy for the first two tries
 
             string[] messages, statuses = Backup(s, out messages, "Controller");
 

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Windows.Forms;
 using Xunit;
@@ -19,10 +20,14 @@ namespace SELLANEX.Tests
             GeniusStandIns.Store("Camera0.SerialNumber", "A03D12345");
             GeniusStandIns.Store("Camera1.SerialNumber", "A03D12346");
 
+            // Genius is busy at the first try, and the device takes its time over the configuration.
+            Environment.SetEnvironmentVariable("GENIUS_BUSY", "1");
+            Environment.SetEnvironmentVariable("GENIUS_REPLACE_SECONDS", "3");
             using (SELLANEXMain main = GeniusStandIns.Console(s.Svc))
             using (Answers answers = new Answers(f => Answers.IsMessage(f) && Answers.Press(f, DialogResult.OK)))
             {
                 main.menuCameraRestore.PerformClick();
+                Environment.SetEnvironmentVariable("GENIUS_REPLACE_SECONDS", null);
 
                 Assert.Equal(new[] { "Question", "Info", "Info" }, answers.Captions);
                 Assert.Contains("Side camera serial number is changed from A03D12346 to A03D99999.", answers.Seen[0]);

@@ -68,7 +68,7 @@ namespace SELLANEX.Tests
             Ui.Start();
             Assert.True(loaded.Wait(60000), "the console did not start " + string.Join("; ", Errors));
             // The first status tick looks for a replaced camera, stopping processing meanwhile.
-            WaitFor(() => { try { return !Ui.IsAlive || Do(() => !Get<bool>(Main, "CameraRestoreToBeDone")); } catch (InvalidOperationException) { return true; } });
+            WaitFor(() => { try { return !Ui.IsAlive || Main == null || Do(() => !Get<bool>(Main, "CameraRestoreToBeDone")); } catch (InvalidOperationException) { return true; } });
         }
 
         public static string NewConfig()
@@ -292,6 +292,28 @@ namespace SELLANEX.Tests
                 Assert.True(Get<int>(h, "iMinGrayLevel") < 20);      // black bars
                 Assert.True(Get<int>(h, "iMaxGrayLevel") > 230);     // white spaces
                 h.Invoke((Action)h.Close);
+
+                // Zooming in on a selection goes about its centre, as the wheel goes about the cursor.
+                Func<Point> threeToOne = () =>
+                {
+                    button("toolBarButtonZoomPan"); button("toolBarButtonZoomIn"); button("toolBarButtonZoomIn");
+                    return (Point)view.Invoke((Func<Point>)(() => Get<Point>(view, "PtSrc0")));
+                };
+                Size panel = (Size)view.Invoke((Func<Size>)(() => Get<Panel>(view, "panel").Size));
+                Point at = new Point((panel.Width / 2 + 45) / 3 * 3, (panel.Height / 2 + 30) / 3 * 3);
+                Point origin = threeToOne();
+                view.Invoke((Action)(() => Call(view, "ImgView_MouseWheel", view, new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y, 120))));
+                Point wheeled = (Point)view.Invoke((Func<Point>)(() => Get<Point>(view, "PtSrc0")));
+                Assert.Equal(origin, threeToOne());
+                view.Invoke((Action)(() =>
+                {
+                    Call(view, "ImgView_panel_MouseDown", view, new MouseEventArgs(MouseButtons.Left, 1, at.X - 30, at.Y - 30, 0));
+                    Call(view, "ImgView_panel_MouseMove", view, new MouseEventArgs(MouseButtons.Left, 1, at.X + 30, at.Y + 30, 0));
+                    Call(view, "ImgView_panel_MouseUp", view, new MouseEventArgs(MouseButtons.Left, 1, at.X + 30, at.Y + 30, 0));
+                }));
+                button("toolBarButtonZoomIn");
+                Assert.Equal(-3, view.Zoom);
+                Assert.Equal(wheeled, view.Invoke((Func<Point>)(() => Get<Point>(view, "PtSrc0"))));
             }
             finally
             {
@@ -522,6 +544,31 @@ namespace SELLANEX.Tests
                         if (!second.HasExited) second.Kill();
                     }
                 Assert.Empty(c.Errors);
+            }
+        }
+
+        [Fact]
+        public void S15_AHelpViewerThatDidNotStartLetsTheConsoleExit()
+        {
+            string manuals = Path.Combine(Bin, @"..\Accessories\Manuals\SELLANEX");   // the relative folder as Mono names it
+            Directory.CreateDirectory(manuals);
+            File.WriteAllText(Path.Combine(manuals, "manual.pdf"), "");
+            try
+            {
+                using (ConsoleRun c = new ConsoleRun())
+                {
+                    SELLANEXMain m = c.Main;
+                    Assert.True(c.Do(() => Get<MenuItem>(m, "menuItem10").Enabled));
+                    c.Do(() => Call(m, "SELLANEXMain_KeyDown", m, new KeyEventArgs(Keys.F1)));
+                    Assert.NotNull(c.Do(() => Get<Process>(m, "HelpViewerProcess")));   // no viewer here: it did not start
+                    c.Click(Get<MenuItem>(m, "menuExit"));
+                    Assert.True(c.Ui.Join(30000), "Exit did not close the console");
+                    Assert.Empty(c.Errors);
+                }
+            }
+            finally
+            {
+                Directory.Delete(manuals, true);
             }
         }
 

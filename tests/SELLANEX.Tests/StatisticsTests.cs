@@ -48,6 +48,11 @@ namespace SELLANEX.Tests
                 // the reference counter itself has no percentage
                 Assert.Equal("200", lv.Items[0].SubItems[1].Text);
                 Assert.Equal("", lv.Items[0].SubItems[3].Text);
+
+                // counts past 21 million still give their percentage
+                st.Update(new uint[,] { { 30000000, 24000000 }, { 0, 0 }, { 0, 0 }, { 0, 0 }, { 0, 0 } }, new float[7, 0]);
+                Assert.Equal(80f.ToString("F"), read.SubItems[3].Text);
+                Assert.Equal(80, ((ProgressBar)lv.GetEmbeddedControl(2, 1)).Value);
             }
         }
     }

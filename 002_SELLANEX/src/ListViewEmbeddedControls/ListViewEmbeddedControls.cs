@@ -150,7 +150,7 @@ namespace ListViewEmbeddedControls
                 {
                     // The returned percentage is not clamped and may exceed 100, e.g. 150 of 100
                     // gives 150.00 in the text while the bar stays at 100.
-                    iProgBarPos = (100 * iVal) / (float)iRefVal;
+                    iProgBarPos = (100.0F * iVal) / (float)iRefVal;
                     pb.Value = (int)Math.Min(iProgBarPos, 100.0F);
                 }
             }
