@@ -197,8 +197,9 @@ namespace NVSSetup
 				iSmallFSize = (sMaxiSmall.Length > 0) ? (int)(0.8 * (rect.Width / sMaxiSmall.Length)) : HalfScreen;
 				if (iSmallFSize > HalfScreen) { iSmallFSize = (int)(0.8 * HalfScreen); }
 
-				BigFStr = new Font(new FontFamily(System.Drawing.Text.GenericFontFamilies.Monospace), iBigFSize, FontStyle.Bold, GraphicsUnit.Pixel);
-				SmallFStr = new Font(new FontFamily(System.Drawing.Text.GenericFontFamilies.Monospace), iSmallFSize, FontStyle.Bold, GraphicsUnit.Pixel);
+				FontFamily monospace = new FontFamily(System.Drawing.Text.GenericFontFamilies.Monospace);
+				BigFStr = new Font(monospace, iBigFSize, FontStyle.Bold, GraphicsUnit.Pixel);
+				SmallFStr = new Font(monospace, iSmallFSize, FontStyle.Bold, GraphicsUnit.Pixel);
 				SizeF tsize1 = gr.MeasureString(sMaxiBig, BigFStr);
 				SizeF tsize2 = gr.MeasureString(sMaxiSmall, SmallFStr);
 				// Big text is centred in the top half of the panel, the small text in the bottom
@@ -210,6 +211,7 @@ namespace NVSSetup
 				gr.DrawString(sMaxiSmall, SmallFStr, SndWindowText, p2);
 				BigFStr.Dispose();
 				SmallFStr.Dispose();
+				monospace.Dispose();
 			}
 		}
 
