@@ -294,16 +294,17 @@ namespace SELLANEX.Tests
                 h.Invoke((Action)h.Close);
 
                 // Zooming in on a selection goes about its centre, as the wheel goes about the cursor.
+                Func<Point> sourceOrigin = () => (Point)view.Invoke((Func<Point>)(() => Get<Point>(view, "PtSrc0")));
                 Func<Point> threeToOne = () =>
                 {
                     button("toolBarButtonZoomPan"); button("toolBarButtonZoomIn"); button("toolBarButtonZoomIn");
-                    return (Point)view.Invoke((Func<Point>)(() => Get<Point>(view, "PtSrc0")));
+                    return sourceOrigin();
                 };
                 Size panel = (Size)view.Invoke((Func<Size>)(() => Get<Panel>(view, "panel").Size));
                 Point at = new Point((panel.Width / 2 + 45) / 3 * 3, (panel.Height / 2 + 30) / 3 * 3);
                 Point origin = threeToOne();
                 view.Invoke((Action)(() => Call(view, "ImgView_MouseWheel", view, new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y, 120))));
-                Point wheeled = (Point)view.Invoke((Func<Point>)(() => Get<Point>(view, "PtSrc0")));
+                Point wheeled = sourceOrigin();
                 Assert.Equal(origin, threeToOne());
                 view.Invoke((Action)(() =>
                 {
@@ -313,7 +314,7 @@ namespace SELLANEX.Tests
                 }));
                 button("toolBarButtonZoomIn");
                 Assert.Equal(-3, view.Zoom);
-                Assert.Equal(wheeled, view.Invoke((Func<Point>)(() => Get<Point>(view, "PtSrc0"))));
+                Assert.Equal(wheeled, sourceOrigin());
             }
             finally
             {
