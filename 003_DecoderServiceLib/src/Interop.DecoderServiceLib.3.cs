@@ -6,11 +6,11 @@ using System.Security;
 namespace DecoderServiceLib
 {
     /// <summary>
-    /// Dispatch-only source interface (InterfaceType 2 is InterfaceIsIDispatch), so the service
+    /// Dispatch-only source interface, so the service
     /// raises these events by DispId rather than vtable slot; a sink must keep every DispId
     /// unchanged or events land on the wrong handler.
     /// </summary>
-    [ComImport, InterfaceType((short)2), TypeLibType((short)0x1000), Guid("DE02DD92-DD07-4C5D-B79A-0953371CE4BD")]
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FDispatchable), Guid("DE02DD92-DD07-4C5D-B79A-0953371CE4BD")]
     public interface _IServiceObjectEvents
     {
         [MethodImpl(MethodImplOptions.InternalCall), DispId(1)]

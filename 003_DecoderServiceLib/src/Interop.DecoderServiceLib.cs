@@ -34,27 +34,8 @@ namespace DecoderServiceLib
 		private void Init()
 		{
 			IConnectionPoint connectionPoint = null;
-			// This is the interface ID of the event source, given as raw GUID bytes.
-			// FindConnectionPoint returns the connection point for it.
-			Guid guid = new Guid(new byte[]
-			{
-				146,
-				221,
-				2,
-				222,
-				7,
-				221,
-				93,
-				76,
-				183,
-				154,
-				9,
-				83,
-				55,
-				28,
-				228,
-				189
-			});
+			// FindConnectionPoint returns the connection point for the event source's interface ID.
+			Guid guid = typeof(_IServiceObjectEvents).GUID;
 			// If the container does not support this interface, the COM call fails and the
 			// exception leaves the add_ method without a sink being created.
 			this.m_ConnectionPointContainer.FindConnectionPoint(ref guid, out connectionPoint);

@@ -36,22 +36,22 @@ namespace DecoderServiceLib
         /// </summary>
         public int m_dwCookie;
 
-        public void OnProgramExit(int a)
+        public void OnProgramExit(int DoReboot)
         {
             if (m_OnProgramExitDelegate != null)
             {
                 // Whatever exception the handler throws goes back through this call to the COM
                 // caller.
-                m_OnProgramExitDelegate(a);
+                m_OnProgramExitDelegate(DoReboot);
                 return;
             }
         }
 
-        public void OnEnginePackageInfo(int a, int b, int c, int d, int e, int f, int g, int h, int i, int j, long k, long l)
+        public void OnEnginePackageInfo(int iSrcID, int PkgNum, int HostId, int HostIdAdvance, int NumCodes, int Height, int Speed, int Orientation, int XLeft, int XRight, long YStart, long YStop)
         {
             if (m_OnEnginePackageInfoDelegate != null)
             {
-                m_OnEnginePackageInfoDelegate(a, b, c, d, e, f, g, h, i, j, k, l);
+                m_OnEnginePackageInfoDelegate(iSrcID, PkgNum, HostId, HostIdAdvance, NumCodes, Height, Speed, Orientation, XLeft, XRight, YStart, YStop);
                 return;
             }
         }
@@ -60,20 +60,20 @@ namespace DecoderServiceLib
         /// The twenty arguments are passed on unchanged and in the same order; the delegate
         /// signature must keep matching this one position for position.
         /// </summary>
-        public void OnEngineCodeInfo(int a, int b, int c, string d, string e, string f, int g, long h, int i, int j, long k, int l, long m, int n, long o, int p, long q, int r, int s, int t)
+        public void OnEngineCodeInfo(int Source, int PkgNum, int TextLength, string Text, string AimCodeId, string ExtraData, int CenterX, long CenterY, int Height, int x0, long y0, int x1, long y1, int x2, long y2, int x3, long y3, int Symbology, int Modifier, int CodeType)
         {
             if (m_OnEngineCodeInfoDelegate != null)
             {
-                m_OnEngineCodeInfoDelegate(a, b, c, d, e, f, g, h, i, j, k, l, m, n, o, p, q, r, s, t);
+                m_OnEngineCodeInfoDelegate(Source, PkgNum, TextLength, Text, AimCodeId, ExtraData, CenterX, CenterY, Height, x0, y0, x1, y1, x2, y2, x3, y3, Symbology, Modifier, CodeType);
                 return;
             }
         }
 
-        public void OnPhPackageInfo(int a, int b, int c, int d, int e, int f, int g, int h, int i, long j, long k, int l, string m, string n)
+        public void OnPhPackageInfo(int PkgNum, int HostId, int NumCodes, int Height, int Speed, int Orientation, int TotalReadingsMask, int XLeft, int XRight, long YStart, long YStop, int OutStatus, string DelayString, string VolumeString)
         {
             if (m_OnPhPackageInfoDelegate != null)
             {
-                m_OnPhPackageInfoDelegate(a, b, c, d, e, f, g, h, i, j, k, l, m, n);
+                m_OnPhPackageInfoDelegate(PkgNum, HostId, NumCodes, Height, Speed, Orientation, TotalReadingsMask, XLeft, XRight, YStart, YStop, OutStatus, DelayString, VolumeString);
                 return;
             }
         }
@@ -82,11 +82,11 @@ namespace DecoderServiceLib
         /// Shares the exact parameter list of OnEngineCodeInfo but goes to its own slot, so a
         /// handler on one never receives the other's notifications.
         /// </summary>
-        public void OnPhCodeInfo(int a, int b, int c, string d, string e, string f, int g, long h, int i, int j, long k, int l, long m, int n, long o, int p, long q, int r, int s, int t)
+        public void OnPhCodeInfo(int PkgNum, int ReadingsMask, int TextLength, string Text, string AimCodeId, string ExtraData, int CenterX, long CenterY, int Height, int x0, long y0, int x1, long y1, int x2, long y2, int x3, long y3, int Symbology, int Modifier, int CodeType)
         {
             if (m_OnPhCodeInfoDelegate != null)
             {
-                m_OnPhCodeInfoDelegate(a, b, c, d, e, f, g, h, i, j, k, l, m, n, o, p, q, r, s, t);
+                m_OnPhCodeInfoDelegate(PkgNum, ReadingsMask, TextLength, Text, AimCodeId, ExtraData, CenterX, CenterY, Height, x0, y0, x1, y1, x2, y2, x3, y3, Symbology, Modifier, CodeType);
                 return;
             }
         }
@@ -95,29 +95,29 @@ namespace DecoderServiceLib
         /// The two arrays are handed over as received, with no copy or length check, so the handler
         /// sees the caller's arrays and must cope with null or empty ones.
         /// </summary>
-        public void OnConveyorImageAvailable(int a, Array b, Array c)
+        public void OnConveyorImageAvailable(int iSlaveId, Array ConveyorPosArray, Array ImgData)
         {
             if (m_OnConveyorImageAvailableDelegate != null)
             {
-                m_OnConveyorImageAvailableDelegate(a, b, c);
+                m_OnConveyorImageAvailableDelegate(iSlaveId, ConveyorPosArray, ImgData);
                 return;
             }
         }
 
-        public void OnSymbolImageAvailable(int a, int b, int c, Array d)
+        public void OnSymbolImageAvailable(int iSlaveId, int iWidth, int iHeight, Array ImgData)
         {
             if (m_OnSymbolImageAvailableDelegate != null)
             {
-                m_OnSymbolImageAvailableDelegate(a, b, c, d);
+                m_OnSymbolImageAvailableDelegate(iSlaveId, iWidth, iHeight, ImgData);
                 return;
             }
         }
 
-        public void OnStatusInformation(Array a, string b)
+        public void OnStatusInformation(Array ImgData, string bstrMessageList)
         {
             if (m_OnStatusInformationDelegate != null)
             {
-                m_OnStatusInformationDelegate(a, b);
+                m_OnStatusInformationDelegate(ImgData, bstrMessageList);
                 return;
             }
         }
@@ -134,38 +134,38 @@ namespace DecoderServiceLib
             }
         }
 
-        public void OnSpeedInformation(int a, int b, int c)
+        public void OnSpeedInformation(int SlaveNum, int ScanRate, int Speed)
         {
             if (m_OnSpeedInformationDelegate != null)
             {
-                m_OnSpeedInformationDelegate(a, b, c);
+                m_OnSpeedInformationDelegate(SlaveNum, ScanRate, Speed);
                 return;
             }
         }
 
-        public void OnStatisticsDataUpdate(Array a, Array b)
+        public void OnStatisticsDataUpdate(Array CountersDataArray, Array GaugesDataArray)
         {
             if (m_OnStatisticsDataUpdateDelegate != null)
             {
-                m_OnStatisticsDataUpdateDelegate(a, b);
+                m_OnStatisticsDataUpdateDelegate(CountersDataArray, GaugesDataArray);
                 return;
             }
         }
 
-        public void OnStatisticsStatusChange(string a, string b, string c, string d, string e)
+        public void OnStatisticsStatusChange(string Status, string ShortBeginTime, string ShortEndTime, string LongBeginTime, string LongEndTime)
         {
             if (m_OnStatisticsStatusChangeDelegate != null)
             {
-                m_OnStatisticsStatusChangeDelegate(a, b, c, d, e);
+                m_OnStatisticsStatusChangeDelegate(Status, ShortBeginTime, ShortEndTime, LongBeginTime, LongEndTime);
                 return;
             }
         }
 
-        public void OnElapsedTimeInformation(long a)
+        public void OnElapsedTimeInformation(long time)
         {
             if (m_OnElapsedTimeInformationDelegate != null)
             {
-                m_OnElapsedTimeInformationDelegate(a);
+                m_OnElapsedTimeInformationDelegate(time);
                 return;
             }
         }
@@ -174,11 +174,11 @@ namespace DecoderServiceLib
         /// The only member named as a request rather than a notice, yet with no handler set it is
         /// silently skipped the same as the others.
         /// </summary>
-        public void DoCameraRestore(long a)
+        public void DoCameraRestore(long SlaveNum)
         {
             if (m_DoCameraRestoreDelegate != null)
             {
-                m_DoCameraRestoreDelegate(a);
+                m_DoCameraRestoreDelegate(SlaveNum);
                 return;
             }
         }
