@@ -13,9 +13,9 @@ namespace Genius
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1707:IdentifiersShouldNotContainUnderscores", Justification="This name was imported from the Type Library, so we must not modify it.")]
     [ComImport]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1720:IdentifiersShouldNotContainTypeNames", Justification="This name was imported from the Type Library, so we must not modify it.")]
-    [TypeLibType(((short)(2)))]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [Guid("F6506E3C-EE2A-11D5-B4B0-002018B8B090")]
-    [ClassInterface(((short)(0)))]
+    [ClassInterface(ClassInterfaceType.None)]
     public class CTerminalMonitorClass : _CTerminalMonitor, CTerminalMonitor, DLPROTLib.ITerminalMonitor
     {
         /// <summary>
@@ -28,13 +28,13 @@ namespace Genius
     }
     
     /// <summary>
-    /// TypeLibType 16 marks this interface as hidden in the type library. Member DispIds must stay
+    /// This interface is hidden in the type library. Member DispIds must stay
     /// exactly as imported, because late-bound calls are matched by number, not by name.
     /// </summary>
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1720:IdentifiersShouldNotContainTypeNames", Justification="This name was imported from the Type Library, so we must not modify it.")]
     [ComImport]
     [Guid("067903EE-8291-4FA8-91AE-4399BE433AE5")]
-    [TypeLibType(((short)(16)))]
+    [TypeLibType(TypeLibTypeFlags.FHidden)]
     public interface ScriptObject___v0
     {
         /// <summary>
@@ -203,10 +203,10 @@ namespace Genius
         bool Replace([In] [MarshalAs(UnmanagedType.BStr)] string TargetFile);
         
         /// <summary>
-        /// TypeLibFunc 64 marks this member as hidden in the type library. It still shares DispId
+        /// This member is hidden in the type library. It still shares DispId
         /// 1610809365 with the class member below.
         /// </summary>
-        [TypeLibFunc(((short)(64)))]
+        [TypeLibFunc(TypeLibFuncFlags.FHidden)]
         [DispId(1610809365)]
         [MethodImpl(MethodImplOptions.InternalCall)]
         bool SetLoginLevel([In] ConfigManager.__MIDL___MIDL_itf_ConfigManager_0239_0001 NewLevel, [In] [MarshalAs(UnmanagedType.BStr)] string Password);
@@ -289,7 +289,7 @@ namespace Genius
     /// </remarks>
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1720:IdentifiersShouldNotContainTypeNames", Justification="This name was imported from the Type Library, so we must not modify it.")]
     [ComImport]
-    [ClassInterface(((short)(0)))]
+    [ClassInterface(ClassInterfaceType.None)]
     [Guid("E56D0D24-B48B-4503-BC25-8E45D7D595C1")]
     public class SAPObjectClass : _SAPObject, SAPObject, DLAddOn.IDLProtocolMonitor
     {

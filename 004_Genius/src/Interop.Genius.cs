@@ -35,37 +35,37 @@ namespace Genius
         /// and set the flag, and those values are passed back to the caller after the handler
         /// returns.
         /// </summary>
-        public void AddOnCreateRequest(string a, short b, short c, string d, VBRUN.FormShowConstants e, ref DLAddOn.AddOn f, ref bool g)
+        public void AddOnCreateRequest(string ProgID, short ClusterIndex, short DeviceIndex, string Argument, VBRUN.FormShowConstants Modal, ref DLAddOn.AddOn Addon, ref bool Result)
         {
             // The null check is needed because every helper receives all events, while only one
             // delegate on it is ever set.
             if (this.m_AddOnCreateRequestDelegate != null)
             {
-                this.m_AddOnCreateRequestDelegate(a, b, c, d, e, ref f, ref g);
+                this.m_AddOnCreateRequestDelegate(ProgID, ClusterIndex, DeviceIndex, Argument, Modal, ref Addon, ref Result);
             }
         }
 
-        public void CommStatusChange(int a)
+        public void CommStatusChange(int Status)
         {
             if (this.m_CommStatusChangeDelegate != null)
             {
-                this.m_CommStatusChangeDelegate(a);
+                this.m_CommStatusChangeDelegate(Status);
             }
         }
 
-        public void ConnectionStatusChange(int a)
+        public void ConnectionStatusChange(int Status)
         {
             if (this.m_ConnectionStatusChangeDelegate != null)
             {
-                this.m_ConnectionStatusChangeDelegate(a);
+                this.m_ConnectionStatusChangeDelegate(Status);
             }
         }
 
-        public void DevicePanelChange(string a)
+        public void DevicePanelChange(string PanelText)
         {
             if (this.m_DevicePanelChangeDelegate != null)
             {
-                this.m_DevicePanelChangeDelegate(a);
+                this.m_DevicePanelChangeDelegate(PanelText);
             }
         }
 
@@ -77,43 +77,43 @@ namespace Genius
             }
         }
 
-        public void MenuChange(short a)
+        public void MenuChange(short Index)
         {
             if (this.m_MenuChangeDelegate != null)
             {
-                this.m_MenuChangeDelegate(a);
+                this.m_MenuChangeDelegate(Index);
             }
         }
 
-        public void StatusTextChange(string a)
+        public void StatusTextChange(string StatusText)
         {
             if (this.m_StatusTextChangeDelegate != null)
             {
-                this.m_StatusTextChangeDelegate(a);
+                this.m_StatusTextChangeDelegate(StatusText);
             }
         }
 
-        public void TitlebarChange(string a)
+        public void TitlebarChange(string Caption)
         {
             if (this.m_TitlebarChangeDelegate != null)
             {
-                this.m_TitlebarChangeDelegate(a);
+                this.m_TitlebarChangeDelegate(Caption);
             }
         }
 
-        public void ToolbarButtonChange(short a)
+        public void ToolbarButtonChange(short Index)
         {
             if (this.m_ToolbarButtonChangeDelegate != null)
             {
-                this.m_ToolbarButtonChangeDelegate(a);
+                this.m_ToolbarButtonChangeDelegate(Index);
             }
         }
 
-        public void VisibilityChange(bool a)
+        public void VisibilityChange(bool Visible)
         {
             if (this.m_VisibilityChangeDelegate != null)
             {
-                this.m_VisibilityChangeDelegate(a);
+                this.m_VisibilityChangeDelegate(Visible);
             }
         }
 
@@ -156,22 +156,16 @@ namespace Genius
         private void Init()
         {
             IConnectionPoint ppCP = null;
-            // This is the interface identifier of the event interface this provider subscribes to.
-            // It must match the source interface of the monitor class, or FindConnectionPoint will
-            // fail.
-            Guid riid = new Guid(new byte[]
-            {
-                0xee, 0xcf, 0xc, 0x86, 0xdd, 0xd2, 0xd6, 0x11, 0xb4, 0xb1,
-                0x0, 0x20, 0x18, 0xb8, 0xb0, 0x90
-            });
+            // The interface identifier of the event interface this provider subscribes to: the
+            // source interface of the monitor class, or FindConnectionPoint fails.
+            Guid riid = typeof(__CAddOnMonitor).GUID;
             this.m_ConnectionPointContainer.FindConnectionPoint(ref riid, out ppCP);
-            this.m_ConnectionPoint = (IConnectionPoint) ppCP;
+            this.m_ConnectionPoint = ppCP;
             // A new list replaces any earlier one. This is only reached after the last removal has
             // set both the connection point and the list back to null.
             this.m_aEventSinkHelpers = new ArrayList();
         }
 
-        // Methods
         public void add_AddOnCreateRequest(__CAddOnMonitor_AddOnCreateRequestEventHandler value)
         {
             // The lock is taken on this instance. Adds and removes are serialized with each other
@@ -180,7 +174,7 @@ namespace Genius
             Monitor.Enter(this);
             try
             {
-                int num;
+                int cookie;
                 // The connection point is created lazily on the first subscription of any kind and
                 // shared by all ten events. A null value here means no sinks are advised.
                 if (this.m_ConnectionPoint == null)
@@ -191,11 +185,11 @@ namespace Genius
                 // Each subscription gets its own sink helper and its own Advise call. The source
                 // therefore calls every helper for every event, and a helper forwards only the one
                 // delegate slot that was filled in for it.
-                this.m_ConnectionPoint.Advise(item, out num);
+                this.m_ConnectionPoint.Advise(item, out cookie);
                 // The cookie must be stored before the helper goes into the list, because the
                 // remove methods pass it to Unadvise. If Advise throws, the helper never reaches
                 // the list and the lock is still released by the finally block.
-                item.m_dwCookie = num;
+                item.m_dwCookie = cookie;
                 // Only one delegate field is set per helper. The other fields stay null, so this
                 // helper ignores every event except the one it was created for.
                 item.m_AddOnCreateRequestDelegate = value;
@@ -212,14 +206,14 @@ namespace Genius
             Monitor.Enter(this);
             try
             {
-                int num;
+                int cookie;
                 if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 __CAddOnMonitor_SinkHelper item = new __CAddOnMonitor_SinkHelper();
-                this.m_ConnectionPoint.Advise(item, out num);
-                item.m_dwCookie = num;
+                this.m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
                 item.m_CommStatusChangeDelegate = value;
                 this.m_aEventSinkHelpers.Add(item);
             }
@@ -234,14 +228,14 @@ namespace Genius
             Monitor.Enter(this);
             try
             {
-                int num;
+                int cookie;
                 if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 __CAddOnMonitor_SinkHelper item = new __CAddOnMonitor_SinkHelper();
-                this.m_ConnectionPoint.Advise(item, out num);
-                item.m_dwCookie = num;
+                this.m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
                 item.m_ConnectionStatusChangeDelegate = value;
                 this.m_aEventSinkHelpers.Add(item);
             }
@@ -256,14 +250,14 @@ namespace Genius
             Monitor.Enter(this);
             try
             {
-                int num;
+                int cookie;
                 if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 __CAddOnMonitor_SinkHelper item = new __CAddOnMonitor_SinkHelper();
-                this.m_ConnectionPoint.Advise(item, out num);
-                item.m_dwCookie = num;
+                this.m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
                 item.m_DevicePanelChangeDelegate = value;
                 this.m_aEventSinkHelpers.Add(item);
             }
@@ -278,14 +272,14 @@ namespace Genius
             Monitor.Enter(this);
             try
             {
-                int num;
+                int cookie;
                 if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 __CAddOnMonitor_SinkHelper item = new __CAddOnMonitor_SinkHelper();
-                this.m_ConnectionPoint.Advise(item, out num);
-                item.m_dwCookie = num;
+                this.m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
                 item.m_FormUnloadDelegate = value;
                 this.m_aEventSinkHelpers.Add(item);
             }
@@ -300,14 +294,14 @@ namespace Genius
             Monitor.Enter(this);
             try
             {
-                int num;
+                int cookie;
                 if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 __CAddOnMonitor_SinkHelper item = new __CAddOnMonitor_SinkHelper();
-                this.m_ConnectionPoint.Advise(item, out num);
-                item.m_dwCookie = num;
+                this.m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
                 item.m_MenuChangeDelegate = value;
                 this.m_aEventSinkHelpers.Add(item);
             }
@@ -322,14 +316,14 @@ namespace Genius
             Monitor.Enter(this);
             try
             {
-                int num;
+                int cookie;
                 if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 __CAddOnMonitor_SinkHelper item = new __CAddOnMonitor_SinkHelper();
-                this.m_ConnectionPoint.Advise(item, out num);
-                item.m_dwCookie = num;
+                this.m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
                 item.m_StatusTextChangeDelegate = value;
                 this.m_aEventSinkHelpers.Add(item);
             }
@@ -344,14 +338,14 @@ namespace Genius
             Monitor.Enter(this);
             try
             {
-                int num;
+                int cookie;
                 if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 __CAddOnMonitor_SinkHelper item = new __CAddOnMonitor_SinkHelper();
-                this.m_ConnectionPoint.Advise(item, out num);
-                item.m_dwCookie = num;
+                this.m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
                 item.m_TitlebarChangeDelegate = value;
                 this.m_aEventSinkHelpers.Add(item);
             }
@@ -366,14 +360,14 @@ namespace Genius
             Monitor.Enter(this);
             try
             {
-                int num;
+                int cookie;
                 if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 __CAddOnMonitor_SinkHelper item = new __CAddOnMonitor_SinkHelper();
-                this.m_ConnectionPoint.Advise(item, out num);
-                item.m_dwCookie = num;
+                this.m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
                 item.m_ToolbarButtonChangeDelegate = value;
                 this.m_aEventSinkHelpers.Add(item);
             }
@@ -388,14 +382,14 @@ namespace Genius
             Monitor.Enter(this);
             try
             {
-                int num;
+                int cookie;
                 if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 __CAddOnMonitor_SinkHelper item = new __CAddOnMonitor_SinkHelper();
-                this.m_ConnectionPoint.Advise(item, out num);
-                item.m_dwCookie = num;
+                this.m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
                 item.m_VisibilityChangeDelegate = value;
                 this.m_aEventSinkHelpers.Add(item);
             }
@@ -415,19 +409,19 @@ namespace Genius
                 if (this.m_aEventSinkHelpers != null)
                 {
                     int count = this.m_aEventSinkHelpers.Count;
-                    int num2 = 0;
+                    int index = 0;
                     if (0 < count)
                     {
                         while (true)
                         {
-                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[num2];
+                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[index];
                             // Delegate.Equals matches on target and method, so removing a handler
                             // that is equal to one already registered detaches only the first
                             // matching helper in list order. A value that was never added matches
                             // nothing, and the method then returns without changing anything.
                             if ((helper.m_AddOnCreateRequestDelegate != null) && helper.m_AddOnCreateRequestDelegate.Equals(value))
                             {
-                                this.m_aEventSinkHelpers.RemoveAt(num2);
+                                this.m_aEventSinkHelpers.RemoveAt(index);
                                 // Unadvise uses the cookie that Advise returned for this exact
                                 // helper, so each helper has to keep its own cookie. Reusing
                                 // another helper's cookie would detach the wrong sink.
@@ -447,8 +441,8 @@ namespace Genius
                             // The index only moves forward past helpers that do not match. After a
                             // successful removal the loop exits at once, so the shift in positions
                             // caused by RemoveAt never affects it.
-                            num2++;
-                            if (num2 >= count)
+                            index++;
+                            if (index >= count)
                             {
                                 break;
                             }
@@ -470,15 +464,15 @@ namespace Genius
                 if (this.m_aEventSinkHelpers != null)
                 {
                     int count = this.m_aEventSinkHelpers.Count;
-                    int num2 = 0;
+                    int index = 0;
                     if (0 < count)
                     {
                         while (true)
                         {
-                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[num2];
+                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[index];
                             if ((helper.m_CommStatusChangeDelegate != null) && helper.m_CommStatusChangeDelegate.Equals(value))
                             {
-                                this.m_aEventSinkHelpers.RemoveAt(num2);
+                                this.m_aEventSinkHelpers.RemoveAt(index);
                                 this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 if (count <= 1)
                                 {
@@ -488,8 +482,8 @@ namespace Genius
                                 }
                                 break;
                             }
-                            num2++;
-                            if (num2 >= count)
+                            index++;
+                            if (index >= count)
                             {
                                 break;
                             }
@@ -511,15 +505,15 @@ namespace Genius
                 if (this.m_aEventSinkHelpers != null)
                 {
                     int count = this.m_aEventSinkHelpers.Count;
-                    int num2 = 0;
+                    int index = 0;
                     if (0 < count)
                     {
                         while (true)
                         {
-                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[num2];
+                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[index];
                             if ((helper.m_ConnectionStatusChangeDelegate != null) && helper.m_ConnectionStatusChangeDelegate.Equals(value))
                             {
-                                this.m_aEventSinkHelpers.RemoveAt(num2);
+                                this.m_aEventSinkHelpers.RemoveAt(index);
                                 this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 if (count <= 1)
                                 {
@@ -529,8 +523,8 @@ namespace Genius
                                 }
                                 break;
                             }
-                            num2++;
-                            if (num2 >= count)
+                            index++;
+                            if (index >= count)
                             {
                                 break;
                             }
@@ -552,15 +546,15 @@ namespace Genius
                 if (this.m_aEventSinkHelpers != null)
                 {
                     int count = this.m_aEventSinkHelpers.Count;
-                    int num2 = 0;
+                    int index = 0;
                     if (0 < count)
                     {
                         while (true)
                         {
-                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[num2];
+                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[index];
                             if ((helper.m_DevicePanelChangeDelegate != null) && helper.m_DevicePanelChangeDelegate.Equals(value))
                             {
-                                this.m_aEventSinkHelpers.RemoveAt(num2);
+                                this.m_aEventSinkHelpers.RemoveAt(index);
                                 this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 if (count <= 1)
                                 {
@@ -570,8 +564,8 @@ namespace Genius
                                 }
                                 break;
                             }
-                            num2++;
-                            if (num2 >= count)
+                            index++;
+                            if (index >= count)
                             {
                                 break;
                             }
@@ -593,15 +587,15 @@ namespace Genius
                 if (this.m_aEventSinkHelpers != null)
                 {
                     int count = this.m_aEventSinkHelpers.Count;
-                    int num2 = 0;
+                    int index = 0;
                     if (0 < count)
                     {
                         while (true)
                         {
-                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[num2];
+                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[index];
                             if ((helper.m_FormUnloadDelegate != null) && helper.m_FormUnloadDelegate.Equals(value))
                             {
-                                this.m_aEventSinkHelpers.RemoveAt(num2);
+                                this.m_aEventSinkHelpers.RemoveAt(index);
                                 this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 if (count <= 1)
                                 {
@@ -611,8 +605,8 @@ namespace Genius
                                 }
                                 break;
                             }
-                            num2++;
-                            if (num2 >= count)
+                            index++;
+                            if (index >= count)
                             {
                                 break;
                             }
@@ -634,15 +628,15 @@ namespace Genius
                 if (this.m_aEventSinkHelpers != null)
                 {
                     int count = this.m_aEventSinkHelpers.Count;
-                    int num2 = 0;
+                    int index = 0;
                     if (0 < count)
                     {
                         while (true)
                         {
-                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[num2];
+                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[index];
                             if ((helper.m_MenuChangeDelegate != null) && helper.m_MenuChangeDelegate.Equals(value))
                             {
-                                this.m_aEventSinkHelpers.RemoveAt(num2);
+                                this.m_aEventSinkHelpers.RemoveAt(index);
                                 this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 if (count <= 1)
                                 {
@@ -652,8 +646,8 @@ namespace Genius
                                 }
                                 break;
                             }
-                            num2++;
-                            if (num2 >= count)
+                            index++;
+                            if (index >= count)
                             {
                                 break;
                             }
@@ -675,15 +669,15 @@ namespace Genius
                 if (this.m_aEventSinkHelpers != null)
                 {
                     int count = this.m_aEventSinkHelpers.Count;
-                    int num2 = 0;
+                    int index = 0;
                     if (0 < count)
                     {
                         while (true)
                         {
-                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[num2];
+                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[index];
                             if ((helper.m_StatusTextChangeDelegate != null) && helper.m_StatusTextChangeDelegate.Equals(value))
                             {
-                                this.m_aEventSinkHelpers.RemoveAt(num2);
+                                this.m_aEventSinkHelpers.RemoveAt(index);
                                 this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 if (count <= 1)
                                 {
@@ -693,8 +687,8 @@ namespace Genius
                                 }
                                 break;
                             }
-                            num2++;
-                            if (num2 >= count)
+                            index++;
+                            if (index >= count)
                             {
                                 break;
                             }
@@ -716,15 +710,15 @@ namespace Genius
                 if (this.m_aEventSinkHelpers != null)
                 {
                     int count = this.m_aEventSinkHelpers.Count;
-                    int num2 = 0;
+                    int index = 0;
                     if (0 < count)
                     {
                         while (true)
                         {
-                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[num2];
+                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[index];
                             if ((helper.m_TitlebarChangeDelegate != null) && helper.m_TitlebarChangeDelegate.Equals(value))
                             {
-                                this.m_aEventSinkHelpers.RemoveAt(num2);
+                                this.m_aEventSinkHelpers.RemoveAt(index);
                                 this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 if (count <= 1)
                                 {
@@ -734,8 +728,8 @@ namespace Genius
                                 }
                                 break;
                             }
-                            num2++;
-                            if (num2 >= count)
+                            index++;
+                            if (index >= count)
                             {
                                 break;
                             }
@@ -757,15 +751,15 @@ namespace Genius
                 if (this.m_aEventSinkHelpers != null)
                 {
                     int count = this.m_aEventSinkHelpers.Count;
-                    int num2 = 0;
+                    int index = 0;
                     if (0 < count)
                     {
                         while (true)
                         {
-                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[num2];
+                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[index];
                             if ((helper.m_ToolbarButtonChangeDelegate != null) && helper.m_ToolbarButtonChangeDelegate.Equals(value))
                             {
-                                this.m_aEventSinkHelpers.RemoveAt(num2);
+                                this.m_aEventSinkHelpers.RemoveAt(index);
                                 this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 if (count <= 1)
                                 {
@@ -775,8 +769,8 @@ namespace Genius
                                 }
                                 break;
                             }
-                            num2++;
-                            if (num2 >= count)
+                            index++;
+                            if (index >= count)
                             {
                                 break;
                             }
@@ -798,15 +792,15 @@ namespace Genius
                 if (this.m_aEventSinkHelpers != null)
                 {
                     int count = this.m_aEventSinkHelpers.Count;
-                    int num2 = 0;
+                    int index = 0;
                     if (0 < count)
                     {
                         while (true)
                         {
-                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[num2];
+                            __CAddOnMonitor_SinkHelper helper = (__CAddOnMonitor_SinkHelper) this.m_aEventSinkHelpers[index];
                             if ((helper.m_VisibilityChangeDelegate != null) && helper.m_VisibilityChangeDelegate.Equals(value))
                             {
-                                this.m_aEventSinkHelpers.RemoveAt(num2);
+                                this.m_aEventSinkHelpers.RemoveAt(index);
                                 this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 if (count <= 1)
                                 {
@@ -816,8 +810,8 @@ namespace Genius
                                 }
                                 break;
                             }
-                            num2++;
-                            if (num2 >= count)
+                            index++;
+                            if (index >= count)
                             {
                                 break;
                             }
@@ -868,12 +862,11 @@ namespace Genius
     [ComImport, ComSourceInterfaces("Genius.__CAddOnMonitor\0\0"), ClassInterface(ClassInterfaceType.None), Guid("BD80AD51-87FD-11D5-B4AF-002018B8B090"), TypeLibType(TypeLibTypeFlags.FCanCreate)]
     public class CAddOnMonitorClass : _CAddOnMonitor, CAddOnMonitor, __CAddOnMonitor_Event, IAddOnMonitor
     {
-        // Methods
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern bool AddOnCreateRequest([In, MarshalAs(UnmanagedType.BStr)] string ProgID, [In] short ClusterIndex, [In] short DeviceIndex, [In, MarshalAs(UnmanagedType.BStr)] string Argument, [In] short Modal, [In, MarshalAs(UnmanagedType.Interface), Out] ref AddOn AddOn);
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void CheckEditCommands([In] bool EditActive, [In] bool HasSelection);
-        [TypeLibFunc(0x40)]
+        [TypeLibFunc(TypeLibFuncFlags.FHidden)]
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void ContainerEnableChange([In] bool Enabled);
         [MethodImpl(MethodImplOptions.InternalCall)]
@@ -918,7 +911,6 @@ namespace Genius
     [Guid("1723843C-2229-4A78-9439-5834130A2D0D"), TypeLibType(TypeLibTypeFlags.FCanCreate), ComImport,ClassInterface(ClassInterfaceType.None)]
     public class CDLDiagsMonitorClass : _CDLDiagsMonitor, CDLDiagsMonitor, DLAPPSUPPORTLib.IDLDiagsMonitor
     {
-        // Methods
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void Connected();
         /// <summary>

@@ -11,8 +11,8 @@ namespace Genius
     /// </remarks>
     [ComImport]
     [Guid("C07788CA-5A27-4062-8305-06C085074348")]
-    [ClassInterface(((short)(0)))]
-    [TypeLibType(((short)(2)))]
+    [ClassInterface(ClassInterfaceType.None)]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     public class ScriptObjectClass : _ScriptObject, ScriptObject
     {
         /// <summary>
@@ -47,16 +47,15 @@ namespace Genius
         public virtual extern string LastErrorText { [return: MarshalAs(UnmanagedType.BStr)] [MethodImpl(MethodImplOptions.InternalCall)] get; }
 
         /// <summary>
-        /// The DispId and default value must be the same as in ScriptObject___v0. The explicit
-        /// (short)0 keeps the constant typed as the parameter.
+        /// The DispId and default value must be the same as in ScriptObject___v0.
         /// </summary>
         [DispId(1610809354)]
         [MethodImpl(MethodImplOptions.InternalCall)]
-        public virtual extern bool SetDefaults([In] short DeviceAddress = (short)0);
+        public virtual extern bool SetDefaults([In] short DeviceAddress = 0);
         
         [DispId(1610809355)]
         [MethodImpl(MethodImplOptions.InternalCall)]
-        public virtual extern bool DownloadPackage([In] [MarshalAs(UnmanagedType.BStr)] string PackageName, [In] short DeviceAddress = (short)0);
+        public virtual extern bool DownloadPackage([In] [MarshalAs(UnmanagedType.BStr)] string PackageName, [In] short DeviceAddress = 0);
         
         [DispId(1610809356)]
         [MethodImpl(MethodImplOptions.InternalCall)]
@@ -82,7 +81,7 @@ namespace Genius
         /// This member is hidden like the interface member. The enum type comes from the
         /// ConfigManager import.
         /// </summary>
-        [TypeLibFunc(((short)(64)))]
+        [TypeLibFunc(TypeLibFuncFlags.FHidden)]
         [DispId(1610809365)]
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern bool SetLoginLevel([In] ConfigManager.__MIDL___MIDL_itf_ConfigManager_0239_0001 NewLevel, [In] [MarshalAs(UnmanagedType.BStr)] string Password);
