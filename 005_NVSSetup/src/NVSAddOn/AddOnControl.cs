@@ -20,7 +20,7 @@ namespace NVSAddOn
         #region Defines
         private const int PROTOCOLTIMER_INTERVAL_MSECS = 10000;
         private const int HEARTBEATTIMER_INTERVAL_MSECS = 10000;
-        private const byte m_Sap = (byte)51;
+        private const byte m_Sap = 51;
         private const byte OscilloscopeRange = 0;
         private const string sLanguargeID = null;
         private const int WAIT_TO_EXIT = 5000;                                // ms to wait
@@ -140,9 +140,9 @@ namespace NVSAddOn
             sControlName = null;
             iCurrStep = iTotSteps = 0;
 
-            Array dataOutData = m_CfgSrv.DLProtocol.Receive(m_hConnection);
+            Array receivedData = m_CfgSrv.DLProtocol.Receive(m_hConnection);
 
-            sResp = enc.GetString((byte[])dataOutData);
+            sResp = enc.GetString((byte[])receivedData);
 
             sTokResp = commMngr.GetSetupRespType(ref RespToken, sResp);
             // Heartbeats are left out so that only real procedure traffic pushes back the
@@ -649,7 +649,7 @@ namespace NVSAddOn
         }
         private void ReconnectSync()
         {
-            m_CfgSrv.DLProtocol.Connect((int)currentdeviceidx, m_Sap, this);
+            m_CfgSrv.DLProtocol.Connect(currentdeviceidx, m_Sap, this);
             m_ProcedureComboBox.Enabled = false;
             this.Cursor = Cursors.WaitCursor;
             // This blocks the UI thread while it waits for Connected, which sets m_bConnected from
@@ -702,7 +702,7 @@ namespace NVSAddOn
         {
             try
             {
-                m_CfgSrv.DLProtocol.Connect((int)currentdeviceidx, m_Sap, this);
+                m_CfgSrv.DLProtocol.Connect(currentdeviceidx, m_Sap, this);
                 m_ProcedureComboBox.Enabled = false;
                 Button4.Enabled = m_ProcedureComboBox.Enabled;
                 this.Cursor = Cursors.WaitCursor;
@@ -790,18 +790,18 @@ namespace NVSAddOn
             // The tokens arrive in a fixed order: two bare integers, then key=value pairs. A
             // missing trailing pair leaves its default of 0, and a parse failure keeps whatever
             // was parsed before it.
-            int iArg1 = 0, iArg2 = 0, iArg3 = 0, iArg4 = 0, iArg5 = 0, iPercent = 0, iLastArg = 0;
-            float fValue = 0f;
+            int iCursor1 = 0, iCursor2 = 0, iPeriod = 0, iAfPos = 0, iLutEntry = 0, iPercent = 0, iAnalogGain = 0;
+            float fDigitalGain = 0f;
             try
             {
                 sRest = commMngr.GetNextToken(ref sBlock, sCmdLine);
-                iArg1 = Int32.Parse(sBlock);
+                iCursor1 = Int32.Parse(sBlock);
                 sRest = commMngr.GetNextToken(ref sBlock, sRest);
-                iArg2 = Int32.Parse(sBlock);
+                iCursor2 = Int32.Parse(sBlock);
 
                 sRest = commMngr.GetNextToken(ref sBlock, sRest);
                 if (sBlock != string.Empty)
-                    iArg3 = Int32.Parse(ValueOfAssignment(sBlock));
+                    iPeriod = Int32.Parse(ValueOfAssignment(sBlock));
 
                 // parsed for validation only, value not used
                 sRest = commMngr.GetNextToken(ref sBlock, sRest);
@@ -810,11 +810,11 @@ namespace NVSAddOn
 
                 sRest = commMngr.GetNextToken(ref sBlock, sRest);
                 if (sBlock != string.Empty)
-                    iArg4 = Int32.Parse(ValueOfAssignment(sBlock));
+                    iAfPos = Int32.Parse(ValueOfAssignment(sBlock));
 
                 sRest = commMngr.GetNextToken(ref sBlock, sRest);
                 if (sBlock != string.Empty)
-                    iArg5 = Int32.Parse(ValueOfAssignment(sBlock));
+                    iLutEntry = Int32.Parse(ValueOfAssignment(sBlock));
 
                 // parsed for validation only, value not used
                 sRest = commMngr.GetNextToken(ref sBlock, sRest);
@@ -834,18 +834,18 @@ namespace NVSAddOn
 
                 sRest = commMngr.GetNextToken(ref sBlock, sRest);
                 if (sBlock != string.Empty)
-                    fValue = float.Parse(ValueOfAssignment(sBlock), m_CultureInfo.NumberFormat);
+                    fDigitalGain = float.Parse(ValueOfAssignment(sBlock), m_CultureInfo.NumberFormat);
 
                 sRest = commMngr.GetNextToken(ref sBlock, sRest);
                 if (sBlock != string.Empty)
-                    iLastArg = Int32.Parse(ValueOfAssignment(sBlock));
+                    iAnalogGain = Int32.Parse(ValueOfAssignment(sBlock));
             }
             catch (SystemException)
             {
             }
             // This runs even after a parse failure, so an oscilloscope is always required before
             // the next step once OSCREQ arrives.
-            m_sOscCreatePars = m_OscMngr.CreateOscilloscopeParamString(iArg1, iArg2, iArg3, iArg4, iArg5, iPercent, fValue, iLastArg);
+            m_sOscCreatePars = m_OscMngr.CreateOscilloscopeParamString(iCursor1, iCursor2, iPeriod, iAfPos, iLutEntry, iPercent, fDigitalGain, iAnalogGain);
             m_bOscRequiredBeforeContinuing = true;
         }
         private void MAXITXT_MsgRcdv(string sPars)
@@ -1219,11 +1219,11 @@ namespace NVSAddOn
             m_AvlProcedures.Add(SapProtocolClass.ProcType.INSTAUTOFOCUS);
             m_AvlProcedures.Add(SapProtocolClass.ProcType.LIGHTEQUALIZATION);
             m_AvlProcedures.Add(SapProtocolClass.ProcType.PARALLELISM);
-            foreach (SapProtocolClass.ProcType c in m_AvlProcedures)
+            foreach (SapProtocolClass.ProcType procType in m_AvlProcedures)
             {
                 // The combo box order must match m_AvlProcedures, because the selected index is
                 // used to look up the procedure.
-                m_ProcedureComboBox.Items.Add(SapProtocolClass.SetupProcedureName(c));
+                m_ProcedureComboBox.Items.Add(SapProtocolClass.SetupProcedureName(procType));
             }
             SetupFormControls();
 

@@ -153,14 +153,14 @@ namespace NVSSetup
 			m_graphControl.Invalidate();
 		}
 
-		public void SetMaxiTextData(string s1, string s2)
+		public void SetMaxiTextData(string sBig, string sSmall)
 		{
 			PanelMode = FxPanelMode.MaxiText;
 			// The graph control stays as the paint surface; disabling its own painting lets the
 			// Paint handler draw the large text instead.
 			m_graphControl.Enabled = m_graphControl.EnablePaintEvent = false;
-			sMaxiBig = s1;
-			sMaxiSmall = s2;
+			sMaxiBig = sBig;
+			sMaxiSmall = sSmall;
 			m_graphControl.Invalidate();
 		}
 
