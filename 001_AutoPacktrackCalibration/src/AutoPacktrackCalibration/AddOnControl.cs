@@ -65,12 +65,12 @@ namespace AutoPacktrackCalibration
 
         private void StartCalibration()
         {
-            string[] s = (Argument ?? string.Empty).Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            int[] v;
+            string[] fields = (Argument ?? string.Empty).Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            int[] values;
             try
             {
-                v = Array.ConvertAll(s, new Converter<string, int>(Int32.Parse));
-                if (v.Length != 7)
+                values = Array.ConvertAll(fields, new Converter<string, int>(Int32.Parse));
+                if (values.Length != 7)
                     throw new FormatException();
             }
             catch (Exception exc) when (exc is FormatException || exc is OverflowException)
@@ -78,7 +78,7 @@ namespace AutoPacktrackCalibration
                 TraceToHost("Calibration not started: the argument must hold seven integers", Argument);
                 return;
             }
-            commMngr.StartCalibration(v[0], v[1], v[2], v[3], v[4], v[5], v[6]);
+            commMngr.StartCalibration(values[0], values[1], values[2], values[3], values[4], values[5], values[6]);
             commMngr.GetCurrStep();
         }
 

@@ -70,11 +70,11 @@ namespace AutoPacktrackCalibration
         
         #endregion
         #region panel mode setting and access function
-        public void SetMaxiTextData(string s1, string s2)
+        public void SetMaxiTextData(string sBig, string sSmall)
         {
             PanelMode = FxPanelMode.MaxiText;
-            sMaxiBig = s1;
-            sMaxiSmall = s2;
+            sMaxiBig = sBig;
+            sMaxiSmall = sSmall;
             m_panelScrollbars.Invalidate();
         }
 
@@ -191,8 +191,8 @@ namespace AutoPacktrackCalibration
             System.Collections.ArrayList times = new System.Collections.ArrayList(20);
             for(int i=0; i<20; i++)
             {
-                temps.Add((double)(1000.0*rdmService.NextDouble()));
-                times.Add((double)(200.0 + 300.0*rdmService.NextDouble()));
+                temps.Add(1000.0*rdmService.NextDouble());
+                times.Add(200.0 + 300.0*rdmService.NextDouble());
             }
         }
 

@@ -89,12 +89,12 @@ namespace AutoPacktrackCalibration
             if ((s[0] == '(') && (s[s.Length - 1] == ')'))
             {
                 // Bold is only recognised as the first tag character.
-                Decs |= (DRAW.FontStyle)(((s[1] == 'B') ? DRAW.FontStyle.Bold : 0));
+                Decs |= (s[1] == 'B') ? DRAW.FontStyle.Bold : DRAW.FontStyle.Regular;
                 if (s.Length > 2)
                 {
                     // Italic may be the first or second character, so "(BI..)" and "(I..)" both
                     // give italic.
-                    Decs |= (DRAW.FontStyle)((((s[1] == 'I') || (s[2] == 'I')) ? DRAW.FontStyle.Italic : 0));
+                    Decs |= ((s[1] == 'I') || (s[2] == 'I')) ? DRAW.FontStyle.Italic : DRAW.FontStyle.Regular;
                 }
                 return 0;
             }
@@ -308,18 +308,16 @@ namespace AutoPacktrackCalibration
 		/// </summary>
 		public int GetFormIndex( string sIn )
 		{
-			int iout;
 			char[] c_delims = {',',' '};
-			string[] s;
+			string[] parts;
 			
 			try
 			{
 				sIn = sIn.Trim( c_delims );
-				s = sIn.Split('=');
-				if ( String.Compare(s[0].ToLower(),"window") == 0 )
+				parts = sIn.Split('=');
+				if ( String.Compare(parts[0].ToLower(),"window") == 0 )
 				{
-					iout = Int32.Parse( s[1] );
-					return iout;
+					return Int32.Parse( parts[1] );
 				}
 			}
 			catch(System.SystemException)
@@ -331,8 +329,7 @@ namespace AutoPacktrackCalibration
 
 		public string GetControlName( ref string controlName, string sIn )
 		{
-			string sout = GetNextToken(ref controlName, sIn );
-			return sout;
+			return GetNextToken(ref controlName, sIn );
 		}
 
         [ComVisible(false)]
@@ -377,10 +374,10 @@ namespace AutoPacktrackCalibration
         /// </summary>
         public int StartCalibration(int calibrationType, int absoluteX, int xOffset, int configuredPSAndEncoder, int photocellDistance, int parcelVersion, int zOffset)
         {
-            string s;
-            s = String.Format("{0},{1},{2},{3},{4},{5},{6},{7},{8}"
-                                        , m_commands[0]      // command
-                                        , m_procedures[1]    // PROCTYPE
+            string sCmd;
+            sCmd = String.Format("{0},{1},{2},{3},{4},{5},{6},{7},{8}"
+                                        , m_commands[(int)CmdType.STARTPROC]      // command
+                                        , m_procedures[(int)ProcType.CALIBRATION]    // PROCTYPE
                                         , calibrationType.ToString ()   // Calibration type
                                         , absoluteX.ToString()   // absolute x 
                                         , xOffset.ToString()     // x offset
@@ -390,7 +387,7 @@ namespace AutoPacktrackCalibration
                                         , zOffset.ToString()
                                       );
             
-            SendData(s);
+            SendData(sCmd);
             return 0;
         }
 
