@@ -54,9 +54,9 @@ namespace SELLANEX
 		/// </summary>
 		static public WaitStatus Wait(IntPtr h, int dwMilliseconds)
 		{
-			int l = WaitForSingleObject(h, dwMilliseconds);
+			int waitResult = WaitForSingleObject(h, dwMilliseconds);
 			
-			switch (l)
+			switch (waitResult)
 			{
 				case WAIT_0:
 					return WaitStatus.WAIT_0;
@@ -567,7 +567,7 @@ namespace SELLANEX
 										out string CounterName,
 										ref int RefCountHandle
 									 ) {
-			bool		bError = false;
+			bool		bSuccess = false;
 			
 			CounterName	= String.Empty;
 
@@ -578,9 +578,8 @@ namespace SELLANEX
 										out CounterName,
 										out RefCountHandle
 									  );
-				// Despite its name, bError is true on success. The method returns false only after
-				// a COM failure, which also disconnects.
-				bError = true;
+				// The method returns false only after a COM failure, which also disconnects.
+				bSuccess = true;
 			}
 			catch(COMException ss)
 			{
@@ -591,7 +590,7 @@ namespace SELLANEX
 				return false;
 			}
 
-			return bError;
+			return bSuccess;
 		}
 
 		public bool GetStatisticsGaugeInfo (
@@ -605,7 +604,7 @@ namespace SELLANEX
 									ref float	fUpperWarnTh,
 									ref float	fResetVal
 								  ) {
-			bool		bError = false;
+			bool		bSuccess = false;
 			
 			GaugeName	= String.Empty;
 
@@ -622,7 +621,7 @@ namespace SELLANEX
 									out fUpperWarnTh,
 									out fResetVal
 								  );
-				bError = true;
+				bSuccess = true;
 			}
 			catch(COMException ss)
 			{
@@ -633,7 +632,7 @@ namespace SELLANEX
 				return false;
 			}
 
-			return bError;
+			return bSuccess;
 		}
 
 		public bool GetStatisticsStatus (
@@ -644,7 +643,7 @@ namespace SELLANEX
 									out string	LongBeginTimeString,
 									out string	outLongEndTimeString
 								 ) {
-			bool		bError = false;
+			bool		bSuccess = false;
 			
 			StatusString =
 			ShortBeginTimeString =
@@ -663,7 +662,7 @@ namespace SELLANEX
 										out LongBeginTimeString,
 										out outLongEndTimeString
 									  );
-				bError = true;
+				bSuccess = true;
 			}
 			catch(COMException ss)
 			{
@@ -674,7 +673,7 @@ namespace SELLANEX
 				return false;
 			}
 
-			return bError;
+			return bSuccess;
 		}
 
 		public bool GetStatistics(out int iAvlCounters,
@@ -1281,12 +1280,12 @@ namespace SELLANEX
 				// zero mask for it. Then it restores the saved mask and switches the id, so the
 				// next UpdateEventsMask call subscribes the new slave. If these steps were
 				// reordered, events would keep flowing from the old slave.
-				ulong S = EvtMask;
+				ulong savedMask = EvtMask;
 
 				EvtMask = 0UL;
 				UpdateEventsMask();
 
-				EvtMask = S;
+				EvtMask = savedMask;
 
                 iCurrActiveSlave = value;
             }
@@ -1312,46 +1311,46 @@ namespace SELLANEX
 			// Bits 0x04 and 0x08 together drive the package results view. The clear constant is
 			// the complement of 0x0C, so no other view's bits are touched. The service is updated
 			// only when the mask actually changes.
-			ulong S = EvtMask;
+			ulong savedMask = EvtMask;
 
 			if (bNewVisibility)
 				EvtMask =  EvtMask | 0x0C;
 			else
 				EvtMask =  EvtMask & 0xFFFFFFFFFFFFFFF3;
 
-			if (S != EvtMask)
+			if (savedMask != EvtMask)
 				UpdateEventsMask();
 		}
 
 		public void StatisticsVisibleChanged(bool bNewVisibility)
 		{
-			ulong S = EvtMask;
+			ulong savedMask = EvtMask;
 
 			if (bNewVisibility)
 				EvtMask =  EvtMask | 0x80;
 			else
 				EvtMask =  EvtMask & 0xFFFFFFFFFFFFFF7F;
 
-			if (S != EvtMask)
+			if (savedMask != EvtMask)
 				UpdateEventsMask();
 		}
 
 		public void StatusInfoVisibleChanged(bool bNewVisibility)
 		{
-			ulong S = EvtMask;
+			ulong savedMask = EvtMask;
 
 			if (bNewVisibility)
 				EvtMask =  EvtMask | 0x40;
 			else
 				EvtMask =  EvtMask & 0xFFFFFFFFFFFFFFBF;
 
-			if (S != EvtMask)
+			if (savedMask != EvtMask)
 				UpdateEventsMask();
 		}
 
 		public void ActiveSlaveDecodesVisibleChanged(bool bNewVisibility)
 		{
-			ulong S = EvtMask;
+			ulong savedMask = EvtMask;
 
 			// Bits 0x01 and 0x02 together drive the active slave decodes view. 0x...FC clears
 			// exactly those two bits.
@@ -1360,33 +1359,33 @@ namespace SELLANEX
 			else
 				EvtMask =  EvtMask  & 0xFFFFFFFFFFFFFFFC;
 
-			if (S != EvtMask)
+			if (savedMask != EvtMask)
 				UpdateEventsMask();
 		}
 
 		public void ActiveSlaveConveyorVisibleChanged(bool bNewVisibility)
 		{
-			ulong S = EvtMask;
+			ulong savedMask = EvtMask;
 
 			if (bNewVisibility)
 				EvtMask =  EvtMask | 0x10;
 			else
 				EvtMask =  EvtMask &  0xFFFFFFFFFFFFFFEF;
 
-			if (S != EvtMask)
+			if (savedMask != EvtMask)
 				UpdateEventsMask();
 		}
 
 		public void ActiveSlaveSymbolVisibleChanged(bool bNewVisibility)
 		{
-			ulong S = EvtMask;
+			ulong savedMask = EvtMask;
 
 			if (bNewVisibility)
 				EvtMask =  EvtMask | 0x20;
 			else
 				EvtMask =  EvtMask &  0xFFFFFFFFFFFFFFDF;
 
-			if (S != EvtMask)
+			if (savedMask != EvtMask)
 				UpdateEventsMask();
 		}
 

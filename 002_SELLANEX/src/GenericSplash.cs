@@ -162,7 +162,6 @@ namespace SELLANEX
 			// The text box takes the colour of the bitmap's top-left pixel so it blends into the
 			// background, and the button uses the inverted pair of colours.
 			m_textBox.BackColor=m_SplashBmp.GetPixel(0,0);
-			int iColorCode=m_textBox.BackColor.ToArgb();
 			m_textBox.ForeColor=System.Drawing.Color.White;
 			m_OkBtn.BackColor=m_textBox.ForeColor;
 			m_OkBtn.ForeColor=m_textBox.BackColor;
@@ -274,7 +273,7 @@ namespace SELLANEX
 				iWidth=BORDER;
 			// The text box is placed 150 pixels below the top border and spans the bitmap width
 			// minus both borders.
-			pDisp=new Point(BORDER+(int)(iWidth/2),BORDER+iDeltaX);
+			pDisp=new Point(BORDER+iWidth/2,BORDER+iDeltaX);
 			m_textBox.Location=pDisp;
 			m_textBox.Width=m_SplashBmp.Width-2*BORDER;
 			m_textBox.Height=ClientRectangle.Height-iDeltaY-BORDER-1;

@@ -149,7 +149,6 @@ namespace SELLANEX
 
         private void Histograms_Paint(object sender, PaintEventArgs e)
         {
-            Graphics gr = e.Graphics;
             try
             {			
                 axesPen.EndCap = LineCap.Flat;

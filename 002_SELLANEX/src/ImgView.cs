@@ -223,7 +223,7 @@ namespace SELLANEX
 				m_BuffSize = new Size(w, h);
 				// Initial zoom is the integer fit factor of buffer over panel. A buffer smaller
 				// than the panel gives 0, which is 1:1.
-				Zoom = (int)System.Math.Max((int)(m_BuffSize.Width / panel.Width), (int)(m_BuffSize.Height / panel.Height));
+				Zoom = System.Math.Max(m_BuffSize.Width / panel.Width, m_BuffSize.Height / panel.Height);
 				LoadImageData(DstArea, Zoom);
 				this.TopMost = true;
 				this.Visible = true;
@@ -601,7 +601,7 @@ namespace SELLANEX
 		/// </summary>
 		private void ZoomPan()
 		{
-			Zoom = m_ZoomPan = (int)System.Math.Max(m_BuffSize.Width / panel.Width, m_BuffSize.Height / panel.Height);
+			Zoom = m_ZoomPan = System.Math.Max(m_BuffSize.Width / panel.Width, m_BuffSize.Height / panel.Height);
 			iScrollFactor = Zoom < 0 ? 1 - Zoom : 1;
 			SelectionRectangleActive = false;
 		}
@@ -619,11 +619,11 @@ namespace SELLANEX
 		/// </summary>
 		private void ScrollX(int xPixels)
 		{
-			int i = this.iDstToiSrc(DstArea.Width);
+			int iVisibleSrc = this.iDstToiSrc(DstArea.Width);
 			int iDelta = iDstToiSrc(xPixels);
 			this.PtSrc0.X += iDelta;
-			if ((this.PtSrc0.X + i) > this.m_BuffSize.Width)
-				this.PtSrc0.X = this.m_BuffSize.Width - i;
+			if ((this.PtSrc0.X + iVisibleSrc) > this.m_BuffSize.Width)
+				this.PtSrc0.X = this.m_BuffSize.Width - iVisibleSrc;
 			if (this.PtSrc0.X < 0)
 				this.PtSrc0.X = 0;
 			this.SelectionRectangleActive = false;
@@ -632,11 +632,11 @@ namespace SELLANEX
 		
 		private void ScrollY(int yPixels)
 		{
-			int i = this.iDstToiSrc(DstArea.Height);
-			int iDelta = this.iDstToiSrc((int)yPixels);
+			int iVisibleSrc = this.iDstToiSrc(DstArea.Height);
+			int iDelta = this.iDstToiSrc(yPixels);
 			this.PtSrc0.Y += iDelta;
-			if ((this.PtSrc0.Y + i) > this.m_BuffSize.Height)
-				this.PtSrc0.Y = this.m_BuffSize.Height - i;
+			if ((this.PtSrc0.Y + iVisibleSrc) > this.m_BuffSize.Height)
+				this.PtSrc0.Y = this.m_BuffSize.Height - iVisibleSrc;
 			if (this.PtSrc0.Y < 0)
 				this.PtSrc0.Y = 0;
 			this.SelectionRectangleActive = false;
@@ -680,7 +680,7 @@ namespace SELLANEX
 					break;
 
 				case System.Windows.Forms.Keys.Add:
-					ZoomIn((uint)(e.Modifiers==System.Windows.Forms.Keys.Shift? BIGZOOM : 1));
+					ZoomIn(e.Modifiers==System.Windows.Forms.Keys.Shift? BIGZOOM : 1);
 					e.Handled=true;
 					break;
 
@@ -690,7 +690,7 @@ namespace SELLANEX
 					break;
 
 				case System.Windows.Forms.Keys.Subtract:
-					ZoomOut((uint)(e.Modifiers==System.Windows.Forms.Keys.Shift? BIGZOOM : 1));
+					ZoomOut(e.Modifiers==System.Windows.Forms.Keys.Shift? BIGZOOM : 1);
 					e.Handled=true;
 					break;
 

@@ -1635,7 +1635,7 @@ namespace SELLANEX
 
 			// Index is the position within the clicked menu, and it matches the slave id because
 			// both menus were filled in slave order.
-			if (item.Index != (int) m_iActiveSlaveId)
+			if (item.Index != m_iActiveSlaveId)
 			{
 				m_iActiveSlaveId = item.Index;
 				menuWindowsSlConveyorView.Checked = btnSlaveConveyor.Pushed = m_SlConveyorView.Visible;

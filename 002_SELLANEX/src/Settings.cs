@@ -356,10 +356,9 @@ namespace SELLANEX
 		public Setting Item(string Key)
 		{
 			XmlNode item;
-			string pathFormat = XPATH_KEY_ADD_KEY;
 			// The key goes inside a single-quoted XPath literal, so a key containing ' gives an
 			// invalid expression. Only the settings element's own params are searched.
-			item = xAS.SelectSingleNode(string.Format(pathFormat, Key));
+			item = xAS.SelectSingleNode(string.Format(XPATH_KEY_ADD_KEY, Key));
 			if (item == null)
 			{
 				throw new ArgumentOutOfRangeException("Key", Key, "The item you wanted to update does not exists.");
@@ -382,8 +381,7 @@ namespace SELLANEX
 		public void RemoveByKey(Setting Setting)
 		{
 			XmlNode item;
-			string pathFormat = XPATH_KEY_ADD_KEY;
-			item = xAS.SelectSingleNode(string.Format(pathFormat, Setting.Key));
+			item = xAS.SelectSingleNode(string.Format(XPATH_KEY_ADD_KEY, Setting.Key));
 		    
 			mblnDirty = true;
 			if (AutoSave)
@@ -441,8 +439,7 @@ namespace SELLANEX
 		public void Update(Setting newSetting)
 		{
 			XmlNode item;
-			string pathFormat = XPATH_KEY_ADD_KEY;
-			item = xAS.SelectSingleNode(string.Format(pathFormat, newSetting.Key));
+			item = xAS.SelectSingleNode(string.Format(XPATH_KEY_ADD_KEY, newSetting.Key));
 			if (item == null)
 			{
 				throw new ArgumentOutOfRangeException("Key", newSetting.Key, "The item you wanted to update does not exists.");
@@ -489,14 +486,14 @@ namespace SELLANEX
 		/// <returns>An array of Setting.</returns>
 		private Setting[] GetAllItems()
 		{
-			XmlNodeList me;
+			XmlNodeList paramNodes;
 			XmlAttributeCollection attCol;
-			me = xAS.SelectNodes(XPATH_KEY_ADD);
-			Setting[] items = new Setting[me.Count];
+			paramNodes = xAS.SelectNodes(XPATH_KEY_ADD);
+			Setting[] items = new Setting[paramNodes.Count];
 			Setting newSetting;
 			// Starts at -1 so the first increment gives index 0.
 			int iCtr = -1;
-			foreach (XmlNode xSelectedNode in me)
+			foreach (XmlNode xSelectedNode in paramNodes)
 			{
 				iCtr++;
 				attCol = xSelectedNode.Attributes;

@@ -80,18 +80,18 @@ namespace SELLANEX
 
 			for (int i = 0; i < m_Decoders.Length; i++)
 			{
-				int v = FIRST_SLAVE_VALUE + VALUES_PER_SLAVE * i;
+				int baseIndex = FIRST_SLAVE_VALUE + VALUES_PER_SLAVE * i;
 				DecoderControl dc = m_Decoders[i];
 
-				dc.CameraLedStatus = (LedStates)values[v];
-				dc.DecoderLedStatus = (LedStates)values[v + 1];
-				dc.IlluminatorLedStatus = (LedStates)values[v + 2];
+				dc.CameraLedStatus = (LedStates)values[baseIndex];
+				dc.DecoderLedStatus = (LedStates)values[baseIndex + 1];
+				dc.IlluminatorLedStatus = (LedStates)values[baseIndex + 2];
 				dc.CameraTooltip = LedTooltip(dc.CameraLedStatus);
 				dc.DecoderTooltip = LedTooltip(dc.DecoderLedStatus);
-				dc.DecProcessingLoad = values[v + 3];
-				dc.TotProcessingLoad = values[v + 4];
-				dc.DecOverload = values[v + 5];
-				dc.TotOverload = values[v + 6];
+				dc.DecProcessingLoad = values[baseIndex + 3];
+				dc.TotProcessingLoad = values[baseIndex + 4];
+				dc.DecOverload = values[baseIndex + 5];
+				dc.TotOverload = values[baseIndex + 6];
 			}
 
 			m_Messages.Text = MessageList;

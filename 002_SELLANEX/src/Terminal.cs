@@ -79,7 +79,7 @@ namespace SELLANEX
 				int k,start,end,removeCount;
 				start=0;
 				// Shifting right by three is an integer divide by eight, so 500 lines give 62.
-				removeCount=(int)((count)>>3);		// count/8
+				removeCount=count>>3;		// count/8
 				string str=m_richTextBox.Rtf;
 				// Trimming cuts the RTF from the first paragraph mark up to a later one, so the
 				// header and the first line before the first mark stay in place. With 500 lines,

@@ -295,16 +295,16 @@ namespace SELLANEX
 
 			// When the scroll area is bigger than the image, the window is shrunk by the
 			// difference so there is no empty border. It is never grown.
-			int d=panel2.ClientRectangle.Width-panel1.Width;
-			int e=panel2.ClientRectangle.Height-panel1.Height;
+			int extraWidth=panel2.ClientRectangle.Width-panel1.Width;
+			int extraHeight=panel2.ClientRectangle.Height-panel1.Height;
 			if(panel2.ClientRectangle.Width>panel1.Width)
 			{
-				this.Width=this.Width - d;
+				this.Width=this.Width - extraWidth;
 				this.statusBar.Panels[0].Width=this.ClientRectangle.Width;
 			}
 			if(panel2.ClientRectangle.Height>panel1.Height)
 			{
-				this.Height=this.Height - e;
+				this.Height=this.Height - extraHeight;
 			}
 			// After each frame the saved scroll offsets are reapplied, so the view stays where the
 			// user left it.

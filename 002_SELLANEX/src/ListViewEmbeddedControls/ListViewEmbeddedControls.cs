@@ -126,7 +126,7 @@ namespace ListViewEmbeddedControls
         private float SetCounterProgressBar(int ColumnIdx, int RowIdx, Int32 iVal, Int32 iRefVal)
         {
             // check if exists progrees bar inserted in this row
-            float iProgBarPos = 0;
+            float fProgBarPos = 0;
             // Returns null when no bar was embedded in this cell, for rows inserted with a
             // negative reference.
             ProgressBar pb = (ProgressBar)GetEmbeddedControl(ColumnIdx, RowIdx);
@@ -138,23 +138,23 @@ namespace ListViewEmbeddedControls
                 {
                     // This value is overwritten by one of the branches below; the clamp in the
                     // else branch is what caps the bar at 100.
-                    iProgBarPos = 100.0F; pb.Value = (int)iProgBarPos;
+                    fProgBarPos = 100.0F; pb.Value = (int)fProgBarPos;
                 }
                 // A zero or negative reference, or a negative value, shows 0 and avoids a division
                 // by zero.
                 if(iRefVal <= 0 || iVal < 0)
                 {
-                    iProgBarPos = 0.0F; pb.Value = (int)iProgBarPos;
+                    fProgBarPos = 0.0F; pb.Value = (int)fProgBarPos;
                 }
                 else
                 {
                     // The returned percentage is not clamped and may exceed 100, e.g. 150 of 100
                     // gives 150.00 in the text while the bar stays at 100.
-                    iProgBarPos = (100.0F * iVal) / (float)iRefVal;
-                    pb.Value = (int)Math.Min(iProgBarPos, 100.0F);
+                    fProgBarPos = (100.0F * iVal) / iRefVal;
+                    pb.Value = (int)Math.Min(fProgBarPos, 100.0F);
                 }
             }
-            return iProgBarPos;
+            return fProgBarPos;
         }
         /// <summary>Updates the specif Counter's values on all corresponding colums
         /// </summary>
@@ -203,7 +203,7 @@ namespace ListViewEmbeddedControls
                 Items[idx].SubItems[6].Text = fProg.ToString("F");
 
                 fProg = SetCounterProgressBar(8, idx, iLongHistoDelta, iRefLongHistoDelta);
-                Items[idx].SubItems[9].Text = fProg.ToString("F");;
+                Items[idx].SubItems[9].Text = fProg.ToString("F");
             }
         }
     

@@ -9,7 +9,7 @@ namespace UserControls
 		private System.Windows.Forms.Label labelSpeed;
 		private System.Windows.Forms.TextBox m_txtSpeed;
 		private System.Windows.Forms.Label labelSpeedUnit;
-		private System.Windows.Forms.TextBox m_txtDPowerSqc;
+		private System.Windows.Forms.TextBox m_txtPkgSqc;
 		private System.Windows.Forms.Label labelPkgSqc;
 		private System.Windows.Forms.Label labelTrigg;
 		private System.Windows.Forms.Panel panelTrigger;
@@ -32,8 +32,8 @@ namespace UserControls
 		{
 			// This parses the displayed text and will throw if the text is not a number; the
 			// constructor sets 0 so it parses from the start.
-			get { return int.Parse(m_txtDPowerSqc.Text); }
-			set { m_txtDPowerSqc.Text = value.ToString(); }
+			get { return int.Parse(m_txtPkgSqc.Text); }
+			set { m_txtPkgSqc.Text = value.ToString(); }
 		}
 
 		public SensorsControl()
@@ -71,7 +71,7 @@ namespace UserControls
             this.labelSpeed = new System.Windows.Forms.Label();
             this.m_txtSpeed = new System.Windows.Forms.TextBox();
             this.labelSpeedUnit = new System.Windows.Forms.Label();
-            this.m_txtDPowerSqc = new System.Windows.Forms.TextBox();
+            this.m_txtPkgSqc = new System.Windows.Forms.TextBox();
             this.labelPkgSqc = new System.Windows.Forms.Label();
             this.panelTrigger = new System.Windows.Forms.Panel();
             this.labelTrigg = new System.Windows.Forms.Label();
@@ -92,12 +92,12 @@ namespace UserControls
             this.labelSpeedUnit.Size = new System.Drawing.Size(56, 16);
             this.labelSpeedUnit.TabIndex = 0;
             this.labelSpeedUnit.Text = "mm/sec";
-            this.m_txtDPowerSqc.Location = new System.Drawing.Point(120, 40);
-            this.m_txtDPowerSqc.Name = "m_txtDPowerSqc";
-            this.m_txtDPowerSqc.ReadOnly = true;
-            this.m_txtDPowerSqc.Size = new System.Drawing.Size(64, 20);
-            this.m_txtDPowerSqc.TabIndex = 3;
-            this.m_txtDPowerSqc.Text = "";
+            this.m_txtPkgSqc.Location = new System.Drawing.Point(120, 40);
+            this.m_txtPkgSqc.Name = "m_txtPkgSqc";
+            this.m_txtPkgSqc.ReadOnly = true;
+            this.m_txtPkgSqc.Size = new System.Drawing.Size(64, 20);
+            this.m_txtPkgSqc.TabIndex = 3;
+            this.m_txtPkgSqc.Text = "";
             this.labelPkgSqc.Location = new System.Drawing.Point(8, 40);
             this.labelPkgSqc.Name = "labelPkgSqc";
             this.labelPkgSqc.Size = new System.Drawing.Size(100, 16);
@@ -115,7 +115,7 @@ namespace UserControls
             this.labelTrigg.Text = "Triggering:";
             this.Controls.Add(this.labelTrigg);
             this.Controls.Add(this.panelTrigger);
-            this.Controls.Add(this.m_txtDPowerSqc);
+            this.Controls.Add(this.m_txtPkgSqc);
             this.Controls.Add(this.labelPkgSqc);
             this.Controls.Add(this.m_txtSpeed);
             this.Controls.Add(this.labelSpeed);
