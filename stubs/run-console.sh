@@ -19,7 +19,7 @@ config=""
 [ $# -ge 2 ] && config="$(realpath -m "$2")"
 
 if [ -z "${NO_BUILD:-}" ]; then
-  for p in 002_SELLANEX/SELLANEX.csproj stubs/DecoderService/DecoderService.csproj \
+  for p in SELLANEX/SELLANEX.csproj stubs/DecoderService/DecoderService.csproj \
            stubs/DecoderWd/DecoderWd.csproj stubs/GeniusScript/GeniusScript.csproj \
            stubs/Genius/GeniusHost.csproj; do
     [ -f "$root/$p" ] || continue
@@ -30,7 +30,7 @@ fi
 
 out() { echo "$root/$1/bin/Debug/net48"; }
 mkdir -p "$run/key"
-cp -f "$(out 002_SELLANEX)"/* "$run/" || exit 1
+cp -f "$(out SELLANEX)"/* "$run/" || exit 1
 cp -f "$(out stubs/DecoderService)"/Interop.DecoderServiceLib.dll "$run/" || exit 1
 [ -f "$(out stubs/GeniusScript)/Interop.Genius.dll" ] && cp -f "$(out stubs/GeniusScript)/Interop.Genius.dll" "$run/"
 cp -f "$(out stubs/DecoderWd)"/DecoderWd.exe "$(out stubs/DecoderWd)"/DecoderWd.exe.config \

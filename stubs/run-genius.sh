@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Starts the Genius stand-in (stubs/Genius, Genius.exe) with its add-ons (005 NVSSetup and 001
+# Starts the Genius stand-in (stubs/Genius, Genius.exe) with its add-ons (NVSSetup and the
 # AutoPacktrack calibration) against the device stand-in (stubs/Device) on 127.0.0.1.
 # Usage: stubs/run-genius.sh [-s SCRIPT] [-p PORT] [Genius.exe arguments...]
 #   SCRIPT  device script (default: all of stubs/Device/scripts/*.txt joined into one)
@@ -20,7 +20,7 @@ done
 logdir="${LOGDIR:-/tmp/genius-run}"
 mkdir -p "$logdir"
 if [ -z "${NO_BUILD:-}" ]; then
-  for p in 005_NVSSetup/NVSSetup.csproj 001_AutoPacktrackCalibration/AutoPacktrackCalibration.csproj stubs/Device/Device.csproj stubs/Genius/GeniusHost.csproj; do
+  for p in NVSSetup/NVSSetup.csproj AutoPacktrackCalibration/AutoPacktrackCalibration.csproj stubs/Device/Device.csproj stubs/Genius/GeniusHost.csproj; do
     dotnet build "$root/$p" -nologo -v q >"$logdir/build.log" 2>&1 || { echo "build of $p failed (see $logdir/build.log)"; exit 1; }
   done
 fi

@@ -1,7 +1,7 @@
 // Stand-in for the master's decoding service, the COM server DecoderServiceLib.ServiceObject
 // (which runs the slaves' cameras and decoders). It is a managed ServiceObjectClass in an
-// assembly named as 003's interop library and built from 003's own declarations, so the
-// console creates it with "new ServiceObjectClass()" and gets its events through 003's own
+// assembly named as DecoderServiceLib's interop library and built from its own declarations, so
+// the console creates it with "new ServiceObjectClass()" and gets its events through its own
 // _IServiceObjectEvents_EventProvider and _IServiceObjectEvents_SinkHelper: the class is the
 // connection-point container they look for. Everything it reports comes from a scenario file.
 //
@@ -76,7 +76,7 @@
 // Array layouts: conveyor positions int[] { width, height, trigger min row, trigger max row,
 // scan rising, scan falling, edge rising, edge falling, x, y of each code, ..., -1 }; pictures
 // byte[] rows; status int[] 3 + 7 * slaves { speed mm/s, triggering, package sequence, then
-// the 7 status values of each slave } (the layout of 002's StatusInfo); counters uint[5, n]
+// the 7 status values of each slave } (the layout of the console's StatusInfo); counters uint[5, n]
 // { total, total at the end of the last short interval, count in the last short interval,
 // the same two for the long interval }; gauges float[7, n] { value, min, max, min and max in
 // the last short interval, in the last long interval }; histogram int[256].
@@ -415,7 +415,7 @@ namespace DecoderServiceLib
 
 		#endregion
 
-		#region Events: 003's provider and sink helper carry them (L1)
+		#region Events: DecoderServiceLib's provider and sink helper carry them
 
 		private _IServiceObjectEvents_EventProvider Events
 		{

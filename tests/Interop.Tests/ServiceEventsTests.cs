@@ -8,7 +8,7 @@ namespace Interop.Tests
 {
 	/// <summary>
 	/// Job L1: callers create the decoding service's object and subscribe to its events through
-	/// 003's own _IServiceObjectEvents_EventProvider and _IServiceObjectEvents_SinkHelper.
+	/// DecoderServiceLib's own _IServiceObjectEvents_EventProvider and _IServiceObjectEvents_SinkHelper.
 	/// </summary>
 	public class ServiceEventsTests
 	{
