@@ -263,44 +263,44 @@ namespace NVSAddOn
             {
                 // Checkbox states are kept as 0/1 integers because StartSetup passes them on as
                 // procedure parameters.
-                return Int32.Parse(CheckBox1.Checked ? "1" : "0");
+                return CheckBox1.Checked ? 1 : 0;
             }
             set
             {
-                CheckBox1.Checked = (value == 1) ? true : false;
+                CheckBox1.Checked = value == 1;
             }
         }
         private int theCheckBox2
         {
             get
             {
-                return Int32.Parse(CheckBox2.Checked ? "1" : "0");
+                return CheckBox2.Checked ? 1 : 0;
             }
             set
             {
-                CheckBox2.Checked = (value == 1) ? true : false;
+                CheckBox2.Checked = value == 1;
             }
         }
         private int theCheckBox3
         {
             get
             {
-                return Int32.Parse(CheckBox3.Checked ? "1" : "0");
+                return CheckBox3.Checked ? 1 : 0;
             }
             set
             {
-                CheckBox3.Checked = (value == 1) ? true : false;
+                CheckBox3.Checked = value == 1;
             }
         }
         private int theCheckBox4
         {
             get
             {
-                return Int32.Parse(CheckBox4.Checked ? "1" : "0");
+                return CheckBox4.Checked ? 1 : 0;
             }
             set
             {
-                CheckBox4.Checked = (value == 1) ? true : false;
+                CheckBox4.Checked = value == 1;
             }
         }
         private int iPendingEnables = 0;
@@ -1392,7 +1392,7 @@ namespace NVSAddOn
         {
             get
             {
-                return string.Format("{0}", this.GetType().ToString());
+                return this.GetType().ToString();
             }
         }
         public void Register(DLAddOn.AddOnMonitor cb)

@@ -137,7 +137,7 @@ namespace NVSSetup
 				item.lineWidth = 2.0f;
 				item.lineStyle = System.Drawing.Drawing2D.DashStyle.Solid;
 				// A single point has nothing to join, so only its mark is drawn.
-				item.lines = (series.Count > 1) ? true : false;
+				item.lines = series.Count > 1;
 				item.marks = true;
 				m_graphControl.Model.Legend = m_graphControl.Model.LegendBorder = true;
 				// Axis limits only ever widen and are never shrunk by a later, smaller series.

@@ -458,7 +458,7 @@ namespace NVSSetup
       {
          if(!bStepCmdWasSent)
          {
-            SendData(string.Format("{0}",m_commands[(int)CmdType.EXECSTEP]));
+            SendData(m_commands[(int)CmdType.EXECSTEP]);
             bStepCmdWasSent = true;
             return 0;
          }
@@ -468,7 +468,7 @@ namespace NVSSetup
 
       public int GetCurrStep()
       {
-         SendData(string.Format("{0}",m_commands[(int)CmdType.GETCURRSTEP]));
+         SendData(m_commands[(int)CmdType.GETCURRSTEP]);
          return 0;
       }
 
@@ -496,7 +496,7 @@ namespace NVSSetup
       }
       public void SendHeartBeat()
       {
-         SendData(string.Format("{0}" ,m_commands[(int)CmdType.HEARTBEAT]));
+         SendData(m_commands[(int)CmdType.HEARTBEAT]);
       }
       public int SetXRange (int iX1, int iX2)
       {
