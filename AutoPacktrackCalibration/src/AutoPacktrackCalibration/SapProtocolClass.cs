@@ -430,7 +430,7 @@ namespace AutoPacktrackCalibration
 
         public int StopProc()
         {
-            SendData(String.Format("{0}", m_commands[(int)CmdType.STOPPROC]));
+            SendData(m_commands[(int)CmdType.STOPPROC]);
             // Sent even when a step is pending, and it also blocks further step commands.
             bStepCmdWasSent = true;
             return 0;
@@ -439,7 +439,7 @@ namespace AutoPacktrackCalibration
         public void SendHeartBeat()
         {
             // Does not check or change the pending flag, so heartbeats keep flowing during a step.
-            SendData(String.Format("{0}", m_commands[(int)CmdType.HEARTBEAT]));
+            SendData(m_commands[(int)CmdType.HEARTBEAT]);
         }
 
         public int SetXRange(int iX1, int iX2)
