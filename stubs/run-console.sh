@@ -30,10 +30,11 @@ fi
 
 out() { echo "$root/$1/bin/Debug/net48"; }
 mkdir -p "$run/key"
-cp -f "$(out SELLANEX)"/* "$run/" || exit 1
-cp -f "$(out stubs/DecoderService)"/Interop.DecoderServiceLib.dll "$run/" || exit 1
-[ -f "$(out stubs/GeniusScript)/Interop.Genius.dll" ] && cp -f "$(out stubs/GeniusScript)/Interop.Genius.dll" "$run/"
-cp -f "$(out stubs/DecoderWd)"/DecoderWd.exe "$(out stubs/DecoderWd)"/DecoderWd.exe.config \
+# Replaced, not rewritten in place: a console or watchdog still running keeps the files it has loaded.
+cp --remove-destination "$(out SELLANEX)"/* "$run/" || exit 1
+cp --remove-destination "$(out stubs/DecoderService)"/Interop.DecoderServiceLib.dll "$run/" || exit 1
+[ -f "$(out stubs/GeniusScript)/Interop.Genius.dll" ] && cp --remove-destination "$(out stubs/GeniusScript)/Interop.Genius.dll" "$run/"
+cp --remove-destination "$(out stubs/DecoderWd)"/DecoderWd.exe "$(out stubs/DecoderWd)"/DecoderWd.exe.config \
       "$(out stubs/DecoderWd)"/libwin32stub.so "$run/" || exit 1
 # Genius (stubs/Genius) is registered where the console looks for it, in its build folder (its
 # add-on folders are relative to it). The folder "C:" stands for drive C, which holds the
